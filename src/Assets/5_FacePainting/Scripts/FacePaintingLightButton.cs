@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FacePaintingLightButton : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

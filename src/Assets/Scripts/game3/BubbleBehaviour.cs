@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BubbleBehaviour : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

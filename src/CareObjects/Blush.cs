@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BlushObjects
+{
+	public GameObject leftCheek;
+	public GameObject rightCheek;
+	
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class JewelDistanceChecker
+{
+	public JewelLocation2 location;
+	public float deltaDistance;
+}

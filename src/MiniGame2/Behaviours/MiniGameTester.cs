@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class MiniGameTester : DispatchingMonoBehaviour{
+	private GameStepManager manager;
+	public GameStepInfo startAtStep;
+	
+	private bool active;
+	private bool initialized;
+	public static bool allowTesters = true;
+	
+	void Awake(){
+		MiniGameTester[] manys = FindObjectsOfType(typeof(MiniGameTester)) as MiniGameTester[];
+		if(manys.Length > 1){
+			Destroy(gameObject);
+			return;
+		}
+		if(allowTesters){
+			Debug.Log("MiniGameTester creating stepManager");
+			active = true;
+			GameObject manObj = new GameObject();
+			manager = manObj.AddComponent<GameStepManager>();
+		}else{
+			Destroy(gameObject);
+		}
+	}
+	
+	void Start(){
+	}
+	
+	void Update () {
+		if(initialized)return;
+		if(!active)return;
+		DispatchMessage("OnPrepareSceneForTest");
+		if(startAtStep != null){
+			manager.Initialize((uint)startAtStep.id);
+		}else{
+			manager.Initialize(0);
+		}
+		tk2dTextureLoader tex = (tk2dTextureLoader)tk2dTextureLoader.FindObjectOfType(typeof(tk2dTextureLoader));
+		initialized = true;
+	}
+}

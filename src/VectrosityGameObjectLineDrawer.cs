@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class VectrosityGameObjectLineDrawer : MonoBehaviour 
+{
+	private VectrosityLineDrawer drawer;
+	
+	public Material material;
+	
+	public float lineWidth = 15f;
+	public float drawInterval = 0.1f;
+	
+	void Awake()
+	{
+		drawer = gameObject.AddComponent<VectrosityLineDrawer>();
+		drawer.lineInput = new GetLineInput(lineInput);
+		
+		drawer.lineWidth = lineWidth;
+		drawer.drawInterval = drawInterval;
+		drawer.material = material;
+		
+	}
+	
+	void Start()
+	{
+		
+	}
+	
+	public void SetColor(Color _color){
+	
+		drawer.SetColor(_color);
+	}
+	
+	Vector3 lineInput()
+	{
+		return transform.position;
+	}
+	
+	public void StartDrawing()
+	{
+		drawer.StartDrawing();
+	}
+	
+	public void StopDrawing()
+	{
+		drawer.StopDrawing();
+	}
+	
+	public void Clear()
+	{
+		drawer.Clear();
+	}
+}
