@@ -35,7 +35,7 @@ public class Game5Step1 : MonoBehaviour {
 
 	void PrepareStep() {
 		head = AnimalHead.LoadHead(BeautySalon.GetLastChosenAnimalType());
-		if(head.gender == AnimalHead.Gender.Male) {
+		if(head.gender == Gender.Male) {
 			GameStepManager gsm = FindObjectOfType(typeof(GameStepManager)) as GameStepManager;
 			gsm.StepComplete();
 		} else {

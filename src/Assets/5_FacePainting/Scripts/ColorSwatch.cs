@@ -126,7 +126,7 @@ public class ColorSwatch : DispatchingMonoBehaviour {
 			handlePointWorldOffset = handlePoint.position - transform.position;
 			worldOffset = Vector3.MoveTowards(worldOffset, handlePointWorldOffset, 
 			                                   Time.deltaTime * 15f);
-			transform.position = (touchPoint - worldOffset).ModifyZ(draggingZ);
+			transform.position = Vector3Helper.ModifyZ(touchPoint - worldOffset, draggingZ);
 			DoPaintAt(paintPointInSwatch);
 			break;
 		case State.PoppedOut:

@@ -15,7 +15,7 @@ public class DispatchingMonoBehaviour : MonoBehaviour
 		listeners.Remove(go);
 	}
 	
-	public void DispatchMessage (string message, object parameter)
+	public void DispatchMessage (string message, object parameter = null)
 	{
 		for (int i=listeners.Count-1; i >= 0; i--) {
 			GameObject go = listeners[i];

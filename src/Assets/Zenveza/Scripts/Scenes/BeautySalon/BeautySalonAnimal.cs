@@ -336,8 +336,8 @@ public class BeautySalonAnimal : DispatchingMonoBehaviour
 
                 this.MoveToChair(targetChair);
                 
-                this.salonCamera.MoveToFloor(targetChair.GetFloor().GetId(), force: false);
-                this.salonCamera.Lock(force: true);
+                this.salonCamera.MoveToFloor(targetChair.GetFloor().GetId(), immediately: false);
+                this.salonCamera.Lock(rollToCurrentFloor: true);
 
                 DispatchMessage("OnAnimalClickedOnWaitingSpot", this);
 

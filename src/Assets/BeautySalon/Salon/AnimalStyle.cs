@@ -1,0 +1,5 @@
+public enum AnimalStyle {
+	None,
+	Suit,
+	Bathrobe
+}

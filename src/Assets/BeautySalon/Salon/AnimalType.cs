@@ -1,0 +1,9 @@
+public enum AnimalType {
+	Bear,
+	Cow,
+	Dog,
+	Hippo,
+	Pig,
+	Sheep,
+	Walrus
+}

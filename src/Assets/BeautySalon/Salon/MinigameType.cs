@@ -1,0 +1,13 @@
+public enum MinigameType {
+	MiniGame1Lipstick,
+	MiniGame1FeetWrapping,
+	MiniGame2FingerNails,
+	MiniGame4ShaveBeard,
+	MiniGame5PartyLook,
+	MiniGame6Jewelry,
+	MiniGame8PullOutNoseHair,
+	MiniGame9FacePainting,
+	MiniGame10NailPolishWrapper,
+	MiniGame10ShoeOrdering,
+	MiniGame11FootNails
+}

@@ -1,0 +1,5 @@
+public enum ClothesType {
+	Trousers,
+	Formal,
+	Bathrobe
+}

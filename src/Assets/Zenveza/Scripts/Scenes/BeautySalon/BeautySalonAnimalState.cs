@@ -1,0 +1,9 @@
+public enum BeautySalonAnimalState {
+	UnInitialized,
+	WalkingToDoor,
+	WaitingAtDoor,
+	WalkingIn,
+	WaitingInside,
+	MovingToChair,
+	WaitingAtChair
+}

@@ -1,8 +1,0 @@
-using UnityEngine;
-
-public class BlushObjects
-{
-	public GameObject leftCheek;
-	public GameObject rightCheek;
-	
-}

@@ -1,6 +1,0 @@
-using UnityEngine;
-
-public class FacePaintingObjects
-{
-	public GameObject mask;
-}

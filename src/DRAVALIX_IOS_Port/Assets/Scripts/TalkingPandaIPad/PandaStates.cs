@@ -1,0 +1,7 @@
+public enum PandaStates {
+    Idle,
+    Idle2,
+    ArmsOpen,
+    ArmsFolded,
+    ArmsFoldedAndWink
+}

@@ -1,0 +1,8 @@
+public enum ShoeTypes {
+	Sneaker,
+	Boot,
+	Sandal,
+	Slipper,
+	HighHeel,
+	None
+}

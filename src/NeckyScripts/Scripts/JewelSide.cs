@@ -1,0 +1,4 @@
+public enum JewelSide {
+    LEFT,
+    RIGHT
+}
