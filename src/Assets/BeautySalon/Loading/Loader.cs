@@ -6,12 +6,11 @@ using UnityEngine;
 public class Loader : DispatchingMonoBehaviour {
 	
 	private static Loader instance;
-	private static string firstScene;
+	private static string requestedScene;
 	
 	private string currentScene = string.Empty;
 	private bool loading;
 	private bool additionalScenesLoaded;
-	private float requestTime;
 	
 	void Awake () {
 		instance = this;
@@ -19,47 +18,39 @@ public class Loader : DispatchingMonoBehaviour {
 	}
 	
 	void Update () {
-		if (firstScene != null) {
-			string sceneName = firstScene;
-			firstScene = null;
-			StartLoad(sceneName);
+		
+		// a scene asked for in a frame is there from the next frame on
+		if (loading) {
+			if (!additionalScenesLoaded) {
+				additionalScenesLoaded = true;
+				DispatchMessage("OnLoadAdditionalScenes", null);
+			} else {
+				loading = false;
+				DispatchMessage("OnLoadSequenceComplete", null);
+			}
 		}
 		
-		// scenes requested in a frame are there from the next frame on
-		if (!loading || Time.time <= requestTime) return;
-		
-		if (!additionalScenesLoaded) {
-			additionalScenesLoaded = true;
-			requestTime = Time.time;
-			DispatchMessage("OnLoadAdditionalScenes", null);
-		} else {
-			loading = false;
-			DispatchMessage("OnLoadSequenceComplete", null);
+		if (requestedScene != null) {
+			currentScene = requestedScene;
+			requestedScene = null;
+			loading = true;
+			additionalScenesLoaded = false;
+			Debug.Log("Loader: loading " + currentScene);
+			MusicManager.StartMusicFor(currentScene);
+			Application.LoadLevel(currentScene);
 		}
-	}
-	
-	private void StartLoad (string sceneName) {
-		Debug.Log("Loader: loading " + sceneName);
-		currentScene = sceneName;
-		loading = true;
-		additionalScenesLoaded = false;
-		requestTime = Time.time;
-		MusicManager.StartMusicFor(sceneName);
-		Application.LoadLevel(sceneName);
 	}
 	
 	public static void LoadScene (string sceneName) {
 		if (instance == null) {
-			firstScene = sceneName;
 			Application.LoadLevelAdditive("loader");
-		} else {
-			instance.StartLoad(sceneName);
 		}
+		requestedScene = sceneName;
 	}
 	
 	public static bool IsLoading () {
-		if (firstScene != null) return true;
-		return instance != null && instance.loading;
+		if (instance == null) return Application.isLoadingLevel;
+		return instance.loading || requestedScene != null;
 	}
 	
 	public static string GetCurrentScene () {
