@@ -50,9 +50,11 @@ namespace UnityEngine
 			Time.frameCount++;
 			now += Time.deltaTime;
 			Input.NextFrame();
-			foreach (Component c in ActiveComponents())
-				if (!c.started && (!(c is Behaviour) || ((Behaviour)c).enabled))
-					Begin(c);
+			List<Component> fresh = ActiveComponents().FindAll(c => !c.started);
+			foreach (bool scripts in new bool[] { false, true })
+				foreach (Component c in fresh)
+					if (c is MonoBehaviour == scripts && !c.started && Runs(c))
+						Begin(c);
 			Phase("FixedUpdate");
 			Physics.Step();
 			Phase("Update");
@@ -411,7 +413,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
 		public static bool isEditor { get { return true; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static string loadedLevelName { get; internal set; }
+		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isLoadingLevel { get { return Engine.Loading; } }
 
 		public static void LoadLevel (string name) { Engine.RequestLoad(name, false); }

@@ -249,6 +249,8 @@ namespace UnityEngine
 				Play();
 		}
 
+		internal override void OnCloned () { Stop(); }
+
 		internal override void Advance (float deltaTime)
 		{
 			if (!playing)

@@ -353,11 +353,13 @@ namespace UnityEngine
 		public bool IsChildOf (Transform p) { return this == p || parentT != null && parentT.IsChildOf(p); }
 		public void DetachChildren () { foreach (Transform c in new List<Transform>(children)) c.parent = null; }
 
-		internal List<Transform> SelfAndDescendants ()
+		// Depth first, as Unity searches.
+		internal List<Transform> SelfAndDescendants (List<Transform> list = null)
 		{
-			List<Transform> list = new List<Transform> { this };
-			for (int i = 0; i < list.Count; i++)
-				list.AddRange(list[i].children);
+			list = list ?? new List<Transform>();
+			list.Add(this);
+			foreach (Transform c in children)
+				c.SelfAndDescendants(list);
 			return list;
 		}
 
