@@ -26,7 +26,7 @@ namespace UnityEngine
 	{
 		static int nextId;
 		internal bool destroyed;
-		readonly int id = ++nextId;
+		int id = ++nextId;
 		string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
@@ -96,6 +96,7 @@ namespace UnityEngine
 		{
 			Object copy = (Object)MemberwiseClone();
 			copy.destroyed = false;
+			copy.id = ++nextId;
 			return copy;
 		}
 	}
