@@ -584,7 +584,8 @@ namespace UnityEngine
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 				return SerializableType(t.GetGenericArguments()[0]);
 			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
-				|| t.Assembly == typeof(Object).Assembly && t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericType && !t.IsInterface && t.Assembly != typeof(object).Assembly;
+				|| t.Assembly == typeof(Object).Assembly && t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericType && !t.IsAbstract && !t.IsInterface
+				&& !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
 		}
 
 		// Copies a serialized value as Unity's serializer would: lists and [Serializable] classes deeply.
@@ -609,7 +610,8 @@ namespace UnityEngine
 					dst.Add(Copy(item, map, depth + 1));
 				return dst;
 			}
-			object copy = Activator.CreateInstance(t, true);
+			object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
 				foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (Serialized(f))
