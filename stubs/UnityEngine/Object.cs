@@ -435,11 +435,11 @@ namespace UnityEngine
 	// Finds and calls script methods by name, public or private, with or without their one argument.
 	static class Messages
 	{
-		static readonly Dictionary<string, MethodInfo[]> cache = new Dictionary<string, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> cache = new Dictionary<(Type, string), MethodInfo[]>();
 
 		internal static MethodInfo[] Find (Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
+			(Type, string) key = (type, name);
 			MethodInfo[] found;
 			if (cache.TryGetValue(key, out found))
 				return found;
