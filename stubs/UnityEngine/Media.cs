@@ -163,7 +163,7 @@ namespace UnityEngine
 
 		internal override void Begin ()
 		{
-			if (playAutomatically && defaultClip != null)
+			if (playAutomatically && defaultClip != null && !isPlaying)
 				Play();
 		}
 
