@@ -245,7 +245,7 @@ namespace UnityEngine
 
 		internal override void Begin ()
 		{
-			if (playOnAwake && clip != null)
+			if (playOnAwake && clip != null && !playing)
 				Play();
 		}
 
