@@ -64,7 +64,7 @@ public class Painting : MonoBehaviour {
 		texture.Apply();
 	}
 	
-	// Pixels that went transparent (less those that came back) since the last call
+	// Pixels that went transparent since the last call
 	public int GetLastAmountClearedPixels() {
 		int cleared = clearedPixels;
 		clearedPixels = 0;
@@ -104,14 +104,15 @@ public class Painting : MonoBehaviour {
 				continue;
 			for(int ix = 0; ix < image.width; ix++) {
 				int x = startX + ix;
-				float a = imagePixels[iy * image.width + ix].a;
+				Color c = imagePixels[iy * image.width + ix];
+				float a = c.a;
 				if(x < 0 || x >= texture.width || a <= 0f)
 					continue;
-				Color c = imagePixels[iy * image.width + ix];
 				Color old = texture.GetPixel(x, y);
 				Color result;
 				if(restore) {
-					result = Color.Lerp(old, originalPixels[y * texture.width + x], a);
+					Color original = originalPixels[y * texture.width + x];
+					result = a >= 1f ? original : Color.Lerp(old, original, a);
 				} else if(modifyAlpha) {
 					result = old;
 					result.a = old.a * (1f - a);
@@ -130,8 +131,6 @@ public class Painting : MonoBehaviour {
 					result.a = 0f;
 				if(old.a > 0f && result.a == 0f)
 					clearedPixels++;
-				if(old.a == 0f && result.a > 0f)
-					clearedPixels--;
 				texture.SetPixel(x, y, result);
 			}
 		}
