@@ -167,7 +167,7 @@ public class FacePaintingStep1 : MonoBehaviour {
 	}
 	
 	void OnPainted(ColorSwatch swatch) {
-		console.Hide();
+		console.Hide(false);
 		TryShowLamp();
 		CancelInvoke("ShowConsole");
 		Invoke("ShowConsole",1.5f);

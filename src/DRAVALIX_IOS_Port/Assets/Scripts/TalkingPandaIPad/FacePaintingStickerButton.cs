@@ -85,7 +85,7 @@ public class FacePaintingStickerButton : DispatchingMonoBehaviour {
 	
 	void PlaceStickerAt(Vector3 drawPoint) {
 		if(locked == false) {
-			painting = UnityObjectHelper.FindObjectByType<Painting>();
+			painting = AnimalHead.GetCurrentHead().GetFacePaintingObjects().mask.GetComponent<Painting>();
 			
 			Texture2D stamp = stamps[Mathf2.BetterRandomInt(0,stamps.Count- 1)];
 		
