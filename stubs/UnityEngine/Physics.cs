@@ -230,12 +230,14 @@ namespace UnityEngine
 				r.Move(Time.fixedDeltaTime);
 			List<Collider> cs = LiveColliders();
 			Bounds[] bounds = cs.ConvertAll(c => c.bounds).ToArray();
+			Rigidbody[] bodies = cs.ConvertAll(c => { Rigidbody r = c.attachedRigidbody; return r != null ? r : null; }).ToArray();
 			Dictionary<long, Collider[]> current = new Dictionary<long, Collider[]>();
 			for (int i = 0; i < cs.Count; i++)
 				for (int j = i + 1; j < cs.Count; j++)
 				{
 					Collider a = cs[i], b = cs[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = bodies[i], rb = bodies[j];
+					if ((object)ra == (object)rb) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (ra == rb || !trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic) || !bounds[i].Intersects(bounds[j]))
 						continue;
