@@ -351,29 +351,34 @@ public class Minigame11Tests
 
 	// ---- rules the jobs rest on ----
 
-	// The dirt fades only while the file's tip is on the nail and the finger moves; idling 10 s makes the
-	// animal curious.
+	// The dirt fades only while the file's tip is on the nail and the finger moves; 10 s without a touch
+	// (not counting time touched) makes the animal curious.
 	[Fact]
 	public void FilingNeedsTheTipOnTheNailAndAMovingFingerAndIdlingMakesTheAnimalCurious ()
 	{
 		Play(AnimalType.Cow);
 		AnimalFoot foot = Find<AnimalFoot>();
+		FileNailsBehaviour file = Find<FileNailsBehaviour>();
+		FootTrigger nail = Nails()[0];
+		Engine.Seconds(7f);
+		Press(file.transform.position);
+		Rub(30);
+		Assert.Equal(1f, Dirt(nail));
+		ParticleEmitter dust = file.transform.Find("tip").particleEmitter;
+		Steer(dust.transform, nail.transform.position);
+		float dirt = Dirt(nail);
+		MoveTo(Pointer(), 60);
+		Assert.Equal(dirt, Dirt(nail));
+		Assert.False(dust.emit);
+		Rub(10);
+		Assert.True(dust.emit);
+		Assert.InRange(Dirt(nail), 0.3f, dirt - 0.05f);
+
+		Release();
 		Engine.Seconds(9.5f);
 		Assert.DoesNotContain(foot.curiousSound, s => s.isPlaying);
 		Engine.Seconds(0.6f);
 		Assert.Contains(foot.curiousSound, s => s.isPlaying);
-
-		FileNailsBehaviour file = Find<FileNailsBehaviour>();
-		FootTrigger nail = Nails()[0];
-		Press(file.transform.position);
-		Rub(30);
-		Assert.Equal(1f, Dirt(nail));
-		Steer(file.transform.Find("tip"), nail.transform.position);
-		float dirt = Dirt(nail);
-		MoveTo(Pointer(), 30);
-		Assert.Equal(dirt, Dirt(nail));
-		Rub(10);
-		Assert.InRange(Dirt(nail), 0.3f, dirt - 0.05f);
 	}
 
 	// A short tap pops the brush out; touching another bottle puts the first back; the clean brush wipes the
