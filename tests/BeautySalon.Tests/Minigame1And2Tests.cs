@@ -116,7 +116,7 @@ public class Minigame1And2Tests
 	{
 		Begin();
 		Lips(AnimalType.Cow);
-		GameStepManager manager = Minigame(MinigameType.MiniGame1Lipstick, AnimalType.Cow, Gender.Female, () => LipstickScene(AnimalType.Cow, false));
+		Minigame(MinigameType.MiniGame1Lipstick, AnimalType.Cow, Gender.Female, () => LipstickScene(AnimalType.Cow, false));
 		AnimalLips lips = AnimalLips.GetCurrentLips();
 		At(Vector3.zero, lips.transform.position);
 		Assert.Contains(lips.curiousSound, s => s.isPlaying);
@@ -186,8 +186,8 @@ public class Minigame1And2Tests
 
 	// ---- Minigame 2: finger nails ----
 
-	// Claw prefab: bottommarker 0.4 below the root, three nails (cutPosition above, a NailFragment) and the
-	// nail texture (1 x 0.5, 40 x 20 white texels) with its "nailscollider".
+	// Claw prefab: bottommarker 0.4 below the root, three tappable nails (in front, each with cutPosition and a
+	// NailFragment) and the nail texture (1 x 0.5, 40 x 20 white texels) with its "nailscollider" reaching the tools.
 	static void Claw (AnimalType type)
 	{
 		Asset("prefabs/claw/" + type.ToString().ToLower(), go => {
@@ -242,6 +242,7 @@ public class Minigame1And2Tests
 		GameObject cutter = Child(s1, "cutter", new Vector3(0.9f, -0.7f, 1f));
 		Box(cutter, new Vector3(0.15f, 0.15f, 0.1f));
 		cutter.AddComponent<UnityInputDetectorBehaviour>();
+		// the cut clip cuts, then sends the cutter on to the next nail (which enables the colliders again)
 		AnimationClip cut = Clip("cut", 0.4f, "CutNail", 0.2f);
 		cut.AddEvent(new AnimationEvent { functionName = "MoveToNext", time = 0.4f });
 		Anim(cutter, cut);
