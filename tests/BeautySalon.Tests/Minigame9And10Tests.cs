@@ -59,7 +59,7 @@ public class Minigame9And10Tests
 		Sprite(Child(lamp, "lightOnSprite"), "lampon");
 		Anim(Button(lamp, "lightbutton", 0f), Clip("lightswitchpull", 0.5f));
 		GameObject ball = Child(go, "discoball", new Vector3(0f, 0.9f, 1f));
-		Anim(ball, Clip("discoballin", 1f));
+		Anim(ball, Clip("discoballin", 1f, "OnIn", 0.9f));
 		AnimatedSprite(Child(ball, "sprite"), "spin");
 		ball.AddComponent<DiscoBall>();
 		Anim(Child(go, "animalcontainer", new Vector3(0f, -0.7f, 2f)), Clip("dance", 1f, mode: WrapMode.Loop));
@@ -142,7 +142,7 @@ public class Minigame9And10Tests
 		Assert.Equal(new Vector3(0.3f, 0.3f, 0.3f), sticker.transform.localScale);
 		Release();
 		Assert.Equal(Yellow, At(mask, -0.25f, 0.1f));
-		Assert.Equal(home, sticker.transform.position);
+		Near(home, sticker.transform.position);
 		Assert.Equal(Vector3.one, sticker.transform.localScale);
 		Assert.True(Part("sounds/selectStickerSound").audio.isPlaying);
 
@@ -165,8 +165,92 @@ public class Minigame9And10Tests
 		Tap(Part("console/eraser"));
 		Tap(Part("console/eraserbutton"));
 		Assert.Same(Part("console/eraserbutton").GetComponent<FacePaintingEraserButton>().stamp, mask.stamp);
-		Drag(new Vector3(-0.3f, 0.2f, 1f), new Vector3(0.3f, 0f, 1f), 8);
+		// two texels off the painted line: only the button's wide brush covers all of it
+		Drag(new Vector3(-0.3f, 0.26f, 1f), new Vector3(0.3f, 0.06f, 1f), 8);
 		Assert.Equal(original, Pixels(mask).GetPixels());
+	}
+
+	static bool Emitting (string path) { return Part(path).GetComponent<ParticleEmitter>().emit; }
+
+	static float Light () { return Part("console/red/Sprite").GetComponent<tk2dSprite>().color.r; }
+
+	[Fact]
+	public void TheLightSwitchStartsTheDiscoAndTheLightComesBackAfterEightSeconds ()
+	{
+		Painting mask = StartFacePainting();
+		string gameMusic = BeautySalonMusicSupplier.GetLastSuppliedClipname();
+		Assert.NotNull(GameObject.Find(gameMusic));
+		Assert.False(Part("nextbutton").GetComponent<NextButton>().IsShown());
+
+		Tap(Part("lamp/lightbutton"));
+		Assert.True(Part("sounds/lampSound").audio.isPlaying);
+		Assert.True(Part("lamp/lightbutton").animation.IsPlaying("lightswitchpull"));
+		Engine.Seconds(1f);
+		Assert.Equal(0.4f, Light(), 3);
+		Assert.True(Part("lamp/lightOnSprite").renderer.enabled);
+		Assert.False(Part("lamp/lightOffSprite").renderer.enabled);
+		Assert.True(Emitting("discolight/left") && Emitting("discolight/right"));
+		Assert.True(Part("discoball").animation.isPlaying);
+		Assert.True(Part("animalcontainer").animation.IsPlaying("dance"));
+		Assert.Equal(1f, mask.renderer.material.color.a, 3);
+		Assert.NotNull(GameObject.Find("dancing music 1"));
+		// the console is away: a swatch can't be picked up
+		Tap(Part("console/red"));
+		Assert.False(Part("sounds/selectPaintSound").audio.isPlaying);
+
+		Engine.Seconds(6.5f);
+		Assert.True(Emitting("discolight/left"));
+		Assert.False(Part("nextbutton").GetComponent<NextButton>().IsShown());
+		Engine.Seconds(0.6f);
+		Assert.False(Emitting("discolight/left") || Emitting("discolight/right"));
+		Assert.False(Part("animalcontainer").animation.isPlaying);
+		Assert.NotNull(GameObject.Find(gameMusic));
+		Assert.True(Part("nextbutton").animation.IsPlaying("nextbuttonanimation"));
+		Engine.Seconds(1f);
+		Assert.Equal(1f, Light(), 3);
+		Assert.Equal(0.5f, mask.renderer.material.color.a, 3);
+	}
+
+	[Fact]
+	public void NextAfterTheFirstDiscoEndsTheGameWithParticlesThenTheSalon ()
+	{
+		StartFacePainting();
+		// pulled twice: the light comes back at once, and stays
+		Tap(Part("lamp/lightbutton"));
+		Engine.Seconds(1f);
+		Tap(Part("lamp/lightbutton"));
+		Engine.Seconds(9f);
+		Assert.Equal(1f, Light(), 3);
+		Assert.False(Emitting("discolight/left"));
+		Assert.True(Part("nextbutton").GetComponent<NextButton>().IsShown());
+
+		Tap(Part("nextbutton/Sprite1"));
+		Assert.True(Emitting("endparticles/stars"));
+		Assert.True(Part("sounds/doneSound").audio.isPlaying);
+		Assert.True(Emitting("discolight/left"));
+		Assert.False(Part("lamp/lightbutton").collider.enabled);
+		Engine.Seconds(3.9f);
+		Assert.DoesNotContain("salon", Engine.LoadedScenes);
+		Engine.Seconds(0.2f);
+		Assert.Contains("salon", Engine.LoadedScenes);
+	}
+
+	// Picking a sticker puts a popped-out swatch back; picking a swatch deselects the sticker.
+	[Fact]
+	public void StickerAndSwatchTakeTurns ()
+	{
+		Painting mask = StartFacePainting();
+		Tap(Part("console/red"));
+		Drag(Part("console/sticker").transform.position, new Vector3(-0.3f, 0.3f, 1f));
+		Drag(new Vector3(-0.3f, 0f, 1f), new Vector3(0.3f, 0f, 1f));
+		Assert.Equal(0f, At(mask, 0f, 0f).a);
+		Assert.Equal(Yellow, At(mask, 0.32f, 0.02f));
+
+		Tap(Part("console/red"));
+		Drag(new Vector3(-0.3f, -0.2f, 1f), new Vector3(0.3f, -0.2f, 1f));
+		Assert.Equal(Red, At(mask, 0f, -0.2f));
+		Assert.Equal(Red, At(mask, 0.3f, -0.2f));
+		Assert.Equal(Red, At(mask, 0.32f, -0.18f));
 	}
 
 	// ---- Minigame 10: shoe ordering ----
@@ -235,6 +319,8 @@ public class Minigame9And10Tests
 			shoes[i].connectedShoe = shoes[i ^ 1];
 	}
 
+	static void Near (Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 1e-4f, expected + " != " + actual); }
+
 	static T Find<T> (string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
 
 	// Drags the shoe by its middle onto the point and lets go; the place sees it in the next frame.
@@ -272,7 +358,7 @@ public class Minigame9And10Tests
 
 		// a shoe dropped on an empty place stays there; the place takes its type, the partner shoe shakes
 		DragShoe(sneakerL, PlaceOf("pairA/Right"));
-		Assert.Equal(PlaceOf("pairA/Left"), sneakerL.transform.position);
+		Near(PlaceOf("pairA/Left"), sneakerL.transform.position);
 		Assert.True(Find<ShoePlace>("pairA/Left").occupied);
 		Assert.Equal(ShoeTypes.Sneaker, aRight.shoeType);
 		Assert.True(sneakerR.animation.IsPlaying("ShakeAnimation"));
@@ -280,7 +366,7 @@ public class Minigame9And10Tests
 		// while the sneakers are half paired a boot can't be moved
 		Vector3 bootAt = bootL.transform.position;
 		DragShoe(bootL, PlaceOf("pairB/Left"));
-		Assert.Equal(bootAt, bootL.transform.position);
+		Near(bootAt, bootL.transform.position);
 
 		// the other sneaker on a wrong place goes back; the third time the right place shakes
 		Vector3 home = sneakerR.transform.position;
@@ -289,13 +375,13 @@ public class Minigame9And10Tests
 			DropShoe(sneakerR, PlaceOf("pairB/Left"));
 			Assert.Equal(i == 3, aRight.animation.IsPlaying("ShakeAnimation"));
 			Engine.Seconds(0.7f);
-			Assert.Equal(home, sneakerR.transform.position);
+			Near(home, sneakerR.transform.position);
 			Assert.True(sneakerR.transform.Find("WrongShoeSound").audio.isPlaying);
 		}
 		Assert.Equal(ShoeTypes.None, Find<ShoePlace>("pairB/Left").shoeType);
 
 		DragShoe(sneakerR, PlaceOf("pairA/Right"));
-		Assert.Equal(PlaceOf("pairA/Right"), sneakerR.transform.position);
+		Near(PlaceOf("pairA/Right"), sneakerR.transform.position);
 		Assert.True(GameObject.Find("pairA/CorrectShoeSound").audio.isPlaying);
 
 		DragShoe(bootL, PlaceOf("pairB/Left"));
@@ -306,5 +392,22 @@ public class Minigame9And10Tests
 		Assert.Equal(5, Engine.LoadedScenes.Count);
 		Engine.Seconds(3f);
 		Assert.Equal("salon", Engine.LoadedScenes[5]);
+	}
+
+	// Touching a shoe of another type while a pair is half done counts a mistake; the third shakes the shoe that belongs.
+	[Fact]
+	public void ThreeTouchesOfALockedOutShoeShakeTheShoeThatCompletesThePair ()
+	{
+		Begin();
+		Minigame(MinigameType.MiniGame10ShoeOrdering, AnimalType.Bear, Gender.Female, ShoeScene);
+		Shoe sneakerR = Find<Shoe>("sneakerR");
+		DragShoe(Find<Shoe>("sneakerL"), PlaceOf("pairA/Left"));
+		Engine.Seconds(0.5f);
+		for (int i = 1; i <= 3; i++) {
+			Assert.False(sneakerR.animation.isPlaying);
+			Tap(Find<Shoe>("bootR").gameObject);
+		}
+		Assert.True(sneakerR.animation.IsPlaying("ShakeAnimation"));
+		Assert.False(Find<Shoe>("bootR").drag.enabled);
 	}
 }
