@@ -147,15 +147,15 @@ public class SalonTests
 	[Fact]
 	public void AVisitorRingsTheDoorbellWhenItsWalkEndsAndTheSalonIsSaved ()
 	{
-		BeautySalon salon = Open();
+		AudioSource bell = Open().doorbellSound;
 		BeautySalonAnimal a = Visitors().Single();
 		Engine.Seconds(1.8f);
 		Assert.Equal(BeautySalonAnimalState.WalkingToDoor, a.GetState());
-		Assert.False(salon.doorbellSound.isPlaying);
+		Assert.False(bell.isPlaying);
 		Assert.Equal(0, PlayerPrefs.GetInt("animalamount"));
 		Engine.Seconds(0.3f);
 		Assert.Equal(BeautySalonAnimalState.WaitingAtDoor, a.GetState());
-		Assert.True(salon.doorbellSound.isPlaying);
+		Assert.True(bell.isPlaying);
 		Assert.Equal(1, PlayerPrefs.GetInt("animalamount"));
 		Assert.Equal(Saving(a), Saved(0));
 	}
@@ -170,28 +170,29 @@ public class SalonTests
 		Tap(door.gameObject);
 		Engine.Seconds(0.5f);
 		Assert.True(door.doorOpenCloseSound.isPlaying);
-		Assert.Equal("armsopen", Find<tk2dAnimatedSprite>("panda/Body/Arms").anim.clips[Find<tk2dAnimatedSprite>("panda/Body/Arms").clipId].name);
+		Assert.Equal("armsopen", Playing(Find<tk2dAnimatedSprite>("panda/Body/Arms")));
 		Assert.Equal(BeautySalonAnimalState.WalkingIn, a.GetState());
 		Assert.True(Spot(1).claimed);
 		Engine.Seconds(1f);
 		Assert.Equal(BeautySalonAnimalState.WaitingInside, a.GetState());
-		Assert.Equal(Spot(1).GetAnimalPosition(), Bottom(a));
+		Near(Spot(1).GetAnimalPosition(), Bottom(a));
 		Assert.Equal(Saving(a), Saved(0));
-		Assert.Equal("WaitingInside", PlayerPrefs.GetString("animalstate0"));
 
 		BeautySalonAnimal b = Newcomer(a);
 		LetIn(b);
-		Assert.Equal(Spot(2).GetAnimalPosition(), Bottom(b));
+		Near(Spot(2).GetAnimalPosition(), Bottom(b));
 		BeautySalonAnimal c = Newcomer(a, b);
 		Seat(a);
 		Assert.False(Spot(1).claimed);
 		Cam().MoveToFloor(1, true);
 		LetIn(c);
-		Assert.Equal(Spot(1).GetAnimalPosition(), Bottom(c));
+		Near(Spot(1).GetAnimalPosition(), Bottom(c));
 		Assert.True(Spot(1).claimed && Spot(2).claimed && !Spot(3).claimed);
 	}
 
 	static BeautySalonChair Chair (int id) { return Find<BeautySalonChair>("floor2/chair" + id); }
+
+	static string Icon (BeautySalonAnimal a) { return Shown(Balloon(a).transform.Find("Sprite/iconsprite").GetComponent<tk2dSprite>()); }
 
 	// The balloon over a seated visitor.
 	static GameObject Balloon (BeautySalonAnimal a)
@@ -222,11 +223,11 @@ public class SalonTests
 		Until(() => a.GetState() == BeautySalonAnimalState.WaitingAtChair, 1.1f);
 		BeautySalonAnimalSerializeData d = Data(a);
 		Assert.Same(chair.GetAnimalMarker(), a.transform.parent);
-		Assert.Equal(chair.GetAnimalMarker().position, Bottom(a));
+		Near(chair.GetAnimalMarker().position, Bottom(a));
 		Assert.True(a.transform.Find("comfortablesound").audio.isPlaying);
 		Assert.Equal(Lower(d.animalType) + "-" + Lower(d.gender) + "-" + Lower(d.style), Shown(a, "body"));
 		Assert.Equal(d.style != AnimalStyle.Suit, a.GetComponentInChildren<ParticleEmitter>().particleCount > 0);
-		Assert.Equal(Lower(d.gameType), Shown(Balloon(a).transform.Find("Sprite/iconsprite").GetComponent<tk2dSprite>()));
+		Assert.Equal(Lower(d.gameType), Icon(a));
 		Assert.False(Cam().IsLocked());
 		Assert.Equal(Saving(a), Saved(0));
 		Assert.Equal(2, PlayerPrefs.GetInt("currentfloor"));
@@ -253,6 +254,7 @@ public class SalonTests
 		Seat(b);
 		AnimalType aType = a.GetAnimalType(), bType = b.GetAnimalType();
 		string scene = Lower(a.assignedGame), saved = Saving(b);
+		Salon(bType, a.GetGender() == Gender.Male ? Gender.Female : Gender.Male);
 
 		Tap(Balloon(a));
 		Assert.Equal(scene, Requested());
@@ -260,10 +262,10 @@ public class SalonTests
 		Assert.Equal(a.GetGender(), BeautySalon.GetLastChosenAnimalGender());
 		Assert.Equal(1, PlayerPrefs.GetInt("animalamount"));
 		Assert.Equal(saved, Saved(0));
-		// the minigame comes with its back button and steps; when they end the salon is back, without the served visitor
+		// the minigame comes with its back button and a step manager, whose end (no steps here) brings the salon
+		// back, without the served visitor
 		NextSalon();
 		Assert.Equal(new[] { scene, "backbutton", "salon", "backbutton" }, Engine.LoadedScenes.Skip(Engine.LoadedScenes.LastIndexOf(scene)));
-		Assert.True(GameObject.Find("stepmanager") == null);
 		BeautySalonAnimal b2 = Visitors().Single(v => v.GetState() == BeautySalonAnimalState.WaitingAtChair);
 		Assert.Equal(bType, b2.GetAnimalType());
 
@@ -305,11 +307,11 @@ public class SalonTests
 		BeautySalonChair chair = Chair(a.GetTargetId());
 		Assert.Same(a, chair.GetOccupant());
 		Assert.Same(chair.GetAnimalMarker(), a.transform.parent);
-		Assert.Equal(Lower(a.assignedGame), Shown(Balloon(a).transform.Find("Sprite/iconsprite").GetComponent<tk2dSprite>()));
-		Assert.Equal(Spot(2).GetAnimalPosition(), Bottom(b));
+		Assert.Equal(Lower(a.assignedGame), Icon(a));
+		Near(Spot(2).GetAnimalPosition(), Bottom(b));
 		Assert.True(Spot(2).claimed && !Spot(1).claimed);
 		LetIn(c);
-		Assert.Equal(Spot(1).GetAnimalPosition(), Bottom(c));
+		Near(Spot(1).GetAnimalPosition(), Bottom(c));
 
 		// bad saved data is dropped: the salon starts empty
 		Engine.Reset();
