@@ -123,7 +123,7 @@ public class TestScenesAndHelpersTests
 	static GameObject PandaScene (out Dictionary<PandaStates, GameObject> buttons)
 	{
 		Begin();
-		typeof(Scenes).GetMethod("PandaObject", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		Scenes.PandaObject();
 		new GameObject("pandatest").AddComponent<PandaTest>();
 		buttons = new Dictionary<PandaStates, GameObject>();
 		foreach (PandaStates s in Enum.GetValues(typeof(PandaStates)))
