@@ -239,7 +239,7 @@ namespace UnityEngine
 					Rigidbody ra = bodies[i], rb = bodies[j];
 					if ((object)ra == (object)rb) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
-					if (ra == rb || !trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic) || !bounds[i].Intersects(bounds[j]))
+					if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic) || !bounds[i].Intersects(bounds[j]))
 						continue;
 					long key = Key(a, b);
 					current[key] = new Collider[] { a, b };
