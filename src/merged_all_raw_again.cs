@@ -281,6 +281,7 @@ public class Minigame7Step3 : MonoBehaviour {
         animalCucumberSize.Add (AnimalType.Pig, somewhatSmaller);
         animalCucumberSize.Add (AnimalType.Sheep, mediumSized);
         animalCucumberSize.Add (AnimalType.Dog, biggerSized);
+        animalCucumberSize.Add (AnimalType.Walrus, somewhatSmaller);
     }
 
     private void Update() {
@@ -354,6 +355,15 @@ public class Minigame7Step3 : MonoBehaviour {
             Invoke ("PlayAnimalBlink", UnityEngine.Random.Range (2f, 3.5f));
             break;
         }
+    }
+
+    private void PlayAnimalBlink() {
+        if (isFinished) {
+            return;
+        }
+
+        head.PlayBlinkAnimation ();
+        Invoke ("DoRandomAnimalExpression", UnityEngine.Random.Range (2f, 3.5f));
     }
 }
 public class Minigame7Step4 : MonoBehaviour {

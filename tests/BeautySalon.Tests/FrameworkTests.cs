@@ -157,6 +157,7 @@ public class FrameworkTests
 		Engine.RegisterScene("salon", () => new GameObject("salon"));
 		Engine.RegisterScene("minigame4shavebeard", () => new GameObject("minigame4shavebeard"));
 		Engine.RegisterScene("backbutton", () => new GameObject("backbutton"));
+		Engine.RegisterScene("ParentsPage", () => new GameObject("parents"));
 		Engine.RegisterResource("music/main background music", new AudioClip { name = "main background music", length = 60f });
 		new CsBeautySalonConnector().SetMusicEnabled(true);
 
@@ -182,6 +183,10 @@ public class FrameworkTests
 		Assert.Equal(0f, music.volume);
 		new CsBeautySalonConnector().SetMusicEnabled(true);
 		Assert.Equal(0.35f, music.volume, 3);
+
+		new CsBeautySalonConnector().OpenParentsPage();
+		Engine.Frames(2);
+		Assert.Equal("main background music", music.gameObject.name);
 	}
 
 	[Fact]

@@ -145,6 +145,11 @@ public class Minigame1And2Tests
 		MoveTo(new Vector3(-0.45f, 0.15f, 0f), 10);
 		Assert.True(violet.transform.Find("stickColorSound").audio.isPlaying);
 		Assert.InRange(counter.GetRemainingPercentage(), 0.1f, 0.95f);
+		// moved on outside the lips, the colour sound ends and doesn't start again
+		MoveTo(new Vector3(-0.45f, 0.7f, 0f), 45);
+		MoveTo(new Vector3(0.45f, 0.7f, 0f), 35);
+		Assert.False(violet.transform.Find("stickColorSound").audio.isPlaying);
+		MoveTo(new Vector3(-0.45f, 0.15f, 0f), 5);
 		float[] rows = { 0.15f, 0.05f, -0.05f, -0.15f };
 		for (int i = 0; i < rows.Length; i++)
 		{

@@ -4,17 +4,10 @@ using UnityEngine;
 using Xunit;
 using static TestKit;
 
-// Minigame 3 (wash with the sponge, rinse with the shower, dry with the towel; run by its scene's MiniGameTester)
-// and minigame 4 (shaving foam, then the razor; started from the salon through BeautySalonLoader).
+// Minigame 3 (wash with the sponge, rinse with the shower, dry with the towel) and minigame 4 (shaving foam, then
+// the razor), each started from the salon through BeautySalonLoader.
 public class Minigame3And4Tests
 {
-	// Records the GameStepManager's OnStepsCompleted (a tester-run scene has no listener of its own).
-	class StepsDone : MonoBehaviour
-	{
-		public bool done;
-		void OnStepsCompleted () { done = true; }
-	}
-
 	// A tool as the steps' scripts find it: a touch box with its input detector and Drag, the script, and sound fields.
 	static T Tool<T> (GameObject step, string name) where T : Component
 	{
@@ -84,15 +77,11 @@ public class Minigame3And4Tests
 		Sprite(Child(towel, "spriteRumple"), "towelrumpled");
 	}
 
-	static StepsDone StartWashing ()
+	static void StartWashing ()
 	{
 		Begin();
 		Head(AnimalType.Bear);
-		BuildWashing();
-		Tester(AnimalType.Bear, Gender.Male);
-		StepsDone done = new GameObject("recorder").AddComponent<StepsDone>();
-		UnityObjectHelper.FindObjectByType<GameStepManager>().AddEventListener(done.gameObject);
-		return done;
+		Minigame(MinigameType.MiniGame3FaceWashing, AnimalType.Bear, Gender.Male, BuildWashing);
 	}
 
 	static void Near (Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual); }
@@ -176,7 +165,7 @@ public class Minigame3And4Tests
 	[Fact]
 	public void TowelWipesTheTenDripsAwayAndTheStepsComplete ()
 	{
-		StepsDone done = StartWashing();
+		StartWashing();
 		Soap();
 		Press(shower.transform.position);
 		foreach (Bubble b in Bubbles())
@@ -196,9 +185,9 @@ public class Minigame3And4Tests
 		Engine.Seconds(2f);
 		Near(new Vector3(20.9f, -0.7f, 1f), towel.transform.position);
 		Assert.True(GameObject.Find("step2").GetComponentInChildren<EndParticles>().endSound.isPlaying);
-		Assert.False(done.done);
+		Assert.DoesNotContain("salon", Engine.LoadedScenes);
 		Engine.Seconds(2f);
-		Assert.True(done.done);
+		Assert.Contains("salon", Engine.LoadedScenes);
 	}
 
 	static GameObject bottle, razor;

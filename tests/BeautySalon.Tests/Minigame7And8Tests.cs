@@ -4,17 +4,10 @@ using UnityEngine;
 using Xunit;
 using static TestKit;
 
-// Minigame 7 (stir the yogurt, spread the mask, cucumber slices on the eyes, wipe it all off; run by its scene's
-// MiniGameTester) and minigame 8 (pull out the nose hairs; started from the salon through BeautySalonLoader).
+// Minigame 7 (stir the yogurt, spread the mask, cucumber slices on the eyes, wipe it all off) and minigame 8 (pull
+// out the nose hairs), each started from the salon through BeautySalonLoader.
 public class Minigame7And8Tests
 {
-	// Records the GameStepManager's OnStepsCompleted (a tester-run scene has no listener of its own).
-	class StepsDone : MonoBehaviour
-	{
-		public bool done;
-		void OnStepsCompleted () { done = true; }
-	}
-
 	static GameObject Touchable (GameObject parent, string name, Vector3 localPosition, float size)
 	{
 		GameObject go = Child(parent, name, localPosition);
@@ -126,18 +119,16 @@ public class Minigame7And8Tests
 		Sprite(Child(tissue, "spriteRumple"), "tissuerumpled");
 	}
 
-	// Minigame 7's scene from the given step on (ids 0-3, 10 units apart), run by its MiniGameTester.
-	static StepsDone FacialMask (AnimalType type, int first)
+	// Minigame 7's scene from the given step on (ids 0-3, 10 units apart).
+	static void FacialMask (AnimalType type, int first)
 	{
 		Begin();
 		MaskHead(type);
 		Action<int, float>[] steps = { StirStep, SpreadStep, SliceStep, WipeStep };
-		for (int i = first; i < 4; i++)
-			steps[i](i, 10f * i);
-		Tester(type, Gender.Female);
-		StepsDone done = new GameObject("recorder").AddComponent<StepsDone>();
-		UnityObjectHelper.FindObjectByType<GameStepManager>().AddEventListener(done.gameObject);
-		return done;
+		Minigame(MinigameType.MiniGame7FacialMask, type, Gender.Female, () => {
+			for (int i = first; i < 4; i++)
+				steps[i](i, 10f * i);
+		});
 	}
 
 	static void Near (Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 1e-3f, expected + " vs " + actual); }
@@ -292,7 +283,7 @@ public class Minigame7And8Tests
 	[Fact]
 	public void TissueWipesThePasteAndTappedSlicesFallThenNothingLeftEndsTheGame ()
 	{
-		StepsDone done = FacialMask(AnimalType.Dog, 1);
+		FacialMask(AnimalType.Walrus, 1);
 		Spread();
 		Place(slices[0], rightEye);
 		Place(slices[1], leftEye);
@@ -330,9 +321,10 @@ public class Minigame7And8Tests
 		Assert.True(GameObject.Find("step3").GetComponentInChildren<EndParticles>().endSound.isPlaying);
 		Engine.Seconds(1f);
 		Near(new Vector3(28.8f, -0.8f, 1f), tissue.transform.position);
-		Assert.False(done.done);
+		Assert.DoesNotContain("salon", Engine.LoadedScenes);
 		Engine.Seconds(2f);
-		Assert.True(done.done);
+		Assert.Contains("salon", Engine.LoadedScenes);
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("couldn't be called"));
 	}
 
 	// ---- Minigame 8 ----

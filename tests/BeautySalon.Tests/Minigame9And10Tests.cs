@@ -215,11 +215,16 @@ public class Minigame9And10Tests
 	public void NextAfterTheFirstDiscoEndsTheGameWithParticlesThenTheSalon ()
 	{
 		StartFacePainting();
-		// pulled twice: the light comes back at once, and stays
+		// pulled twice: the light comes back at once, and stays; the animal blinks again
 		Tap(Part("lamp/lightbutton"));
 		Engine.Seconds(1f);
 		Tap(Part("lamp/lightbutton"));
-		Engine.Seconds(9f);
+		Transform closed = AnimalHead.GetCurrentHead().transform.Find("head/eyes/left/closed");
+		bool blinked = false;
+		for (int i = 0; i < 330; i++, Engine.Frame())
+			blinked |= closed.lossyScale.x > 0f;
+		Assert.True(blinked);
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("couldn't be called"));
 		Assert.Equal(1f, Light(), 3);
 		Assert.False(Emitting("discolight/left"));
 		Assert.True(Part("nextbutton").GetComponent<NextButton>().IsShown());

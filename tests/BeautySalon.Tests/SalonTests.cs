@@ -7,7 +7,7 @@ using Xunit;
 using static TestKit;
 
 // The salon's jobs (JOBS.md B, 4-18), played from the salon's start in the host's salon scene (examples/Host Scenes):
-// floor 1 holds the door, three waiting spots, the panda and the buttons; floor 2 (camera y 10) two chairs.
+// floor 1 holds the door, three waiting spots, the panda and the buttons; floor 2 (camera y 10) three chairs.
 public class SalonTests
 {
 	// ---- a run of the game ----
@@ -217,7 +217,7 @@ public class SalonTests
 		Tap(a.gameObject);
 		Assert.Equal(BeautySalonAnimalState.MovingToChair, a.GetState());
 		Assert.False(Spot(1).claimed);
-		BeautySalonChair chair = new[] { Chair(1), Chair(2) }.Single(c => c.GetOccupant() == a);
+		BeautySalonChair chair = new[] { Chair(1), Chair(2), Chair(3) }.Single(c => c.GetOccupant() == a);
 		Assert.True(Cam().IsLocked());
 		Assert.Equal(2, Cam().GetCurrentFloor());
 		Until(() => a.GetState() == BeautySalonAnimalState.WaitingAtChair, 1.1f);
@@ -482,25 +482,28 @@ public class SalonTests
 		cup.AddComponent<BeautySalonCup>().animalDrinkingSound = Sound(cup);
 
 		GameObject floor2 = GameObject.Find("floor2");
-		for (int i = 1; i <= 2; i++)
+		for (int i = 1; i <= 3; i++)
 		{
 			GameObject chair = GameObject.Find("floor2/chair" + i);
-			float side = i == 1 ? -5.5f : 5.5f;
-			Anim(chair, Clip("massage", 1f, mode: WrapMode.Loop));
-			GameObject switchObj = Scenes.Tappable(new GameObject("chairbutton" + i), new Vector3(side, 12f, 0f), Vector3.one);
-			AnimationClip flip = Clip("switch", 1f, "OnSwitchOn", 0.4f, WrapMode.ClampForever);
-			flip.AddEvent(new AnimationEvent { functionName = "OnSwitchOff", time = 0.9f });
-			Anim(switchObj, flip);
-			BeautySalonChairButton button = switchObj.AddComponent<BeautySalonChairButton>();
-			button.massageChairSound = Sound(switchObj);
-			Set(chair.AddComponent<BeautySalonMassageChair>(), "button", button);
+			float side = i == 1 ? -5.5f : 5.5f, up = i == 3 ? 2.5f : 0f;
+			if (i < 3)   // the salon's two massage chairs (their switches are looked up by name)
+			{
+				Anim(chair, Clip("massage", 1f, mode: WrapMode.Loop));
+				GameObject switchObj = Scenes.Tappable(new GameObject("chairbutton" + i), new Vector3(side, 12f, 0f), Vector3.one);
+				AnimationClip flip = Clip("switch", 1f, "OnSwitchOn", 0.4f, WrapMode.ClampForever);
+				flip.AddEvent(new AnimationEvent { functionName = "OnSwitchOff", time = 0.9f });
+				Anim(switchObj, flip);
+				BeautySalonChairButton button = switchObj.AddComponent<BeautySalonChairButton>();
+				button.massageChairSound = Sound(switchObj);
+				Set(chair.AddComponent<BeautySalonMassageChair>(), "button", button);
+			}
 			Child(chair, "chair");
 			Child(chair, "tub/steam").AddComponent<ParticleEmitter>();
 			AnimatedSprite(Child(chair, "poof"), "poof");
 			Child(chair, "poof/particles").AddComponent<ParticleEmitter>();
 			BeautySalonChinaChair china = chair.AddComponent<BeautySalonChinaChair>();
 			china.changeSeat = Sound(Child(chair, "changeseat"));
-			Set(china, "button", Scenes.Tappable(new GameObject("bathbutton" + i), new Vector3(side, 10.5f, 0f), Vector3.one).GetComponent<UnityInputDetectorBehaviour>());
+			Set(china, "button", Scenes.Tappable(new GameObject("bathbutton" + i), new Vector3(side, 10.5f + up, 0f), Vector3.one).GetComponent<UnityInputDetectorBehaviour>());
 		}
 		BeautySalonLight light = Scenes.Tappable(new GameObject("candlelight"), new Vector3(0f, 12f, 0f), Vector3.one).AddComponent<BeautySalonLight>();
 		light.candleSound = Sound(light.gameObject);
@@ -594,15 +597,19 @@ public class SalonTests
 		Near(cupHome, cup.transform.position);
 		Assert.Equal("cup-2", Shown(cup.GetComponentInChildren<tk2dSprite>()));
 
-		// in the chairs: the bath tub of the second one's chair is ready before it comes, so it sits in the bath
+		// in the chairs: the bath tubs of the free chairs are ready before the second one comes, so it sits in a bath
 		BeautySalonAnimal b = Newcomer(a);
-		int chair = Seat(a).GetId(), other = 3 - chair;
-		Tap(GameObject.Find("bathbutton" + other));
-		Assert.True(Chair(other).transform.Find("tub/steam").particleEmitter.emit);
-		Assert.Equal(Vector3.zero, Chair(other).transform.Find("chair").localScale);
+		int chair = Seat(a).GetId();
+		foreach (BeautySalonChair free in new[] { Chair(1), Chair(2), Chair(3) }.Where(c => c.GetId() != chair))
+		{
+			Tap(GameObject.Find("bathbutton" + free.GetId()));
+			Assert.True(free.transform.Find("tub/steam").particleEmitter.emit);
+			Assert.Equal(Vector3.zero, free.transform.Find("chair").localScale);
+		}
 		Cam().MoveToFloor(1, true);
 		LetIn(b);
-		Assert.Equal(other, Seat(b).GetId());
+		int other = Seat(b).GetId();
+		Assert.NotEqual(chair, other);
 		b.CancelInvoke();
 		BeautySalonAnimalSerializeData d = Data(b);
 		Assert.Equal(Lower(d.animalType) + "-" + Lower(d.gender) + "-none", Shown(b, "body"));
@@ -611,17 +618,19 @@ public class SalonTests
 		Assert.True(Chair(other).GetComponent<BeautySalonChinaChair>().changeSeat.isPlaying);
 		Engine.Seconds(2.1f);
 
-		// the massage switch of a's chair: on, the chair shakes and a smiles with a hum; off again
-		BeautySalonChairButton massage = Find<BeautySalonChairButton>("chairbutton" + chair);
+		// the massage switch of a massage chair's visitor: on, the chair shakes and it smiles with a hum; off again
+		BeautySalonAnimal m = chair < 3 ? a : b;
+		int mc = chair < 3 ? chair : other;
+		BeautySalonChairButton massage = Find<BeautySalonChairButton>("chairbutton" + mc);
 		Tap(massage.gameObject);
 		Engine.Seconds(0.5f);
-		Assert.True(Chair(chair).animation.isPlaying);
+		Assert.True(Chair(mc).animation.isPlaying);
 		Assert.True(massage.massageChairSound.isPlaying);
-		Assert.True(a.transform.Find("comfortablevibratingsound").audio.isPlaying);
-		Assert.Equal("squeeze smile", Face(a));
+		Assert.True(m.transform.Find("comfortablevibratingsound").audio.isPlaying);
+		Assert.Equal("squeeze smile", Face(m));
 		Tap(massage.gameObject);
 		Engine.Seconds(0.6f);
-		Assert.False(Chair(chair).animation.isPlaying);
+		Assert.False(Chair(mc).animation.isPlaying);
 		Assert.False(massage.massageChairSound.isPlaying);
 		Engine.Seconds(2f);
 

@@ -28,6 +28,9 @@ public class SelectionTests
 				Assert.Equal(suits.Contains(game) ? AnimalStyle.Suit : AnimalStyle.Bathrobe, style);
 			}
 			Assert.Equal(all.OrderBy(g => g), seen.OrderBy(g => g));
+			Assert.Equal(12, seen.Count);
+			Assert.Contains(MinigameType.MiniGame3FaceWashing, seen);
+			Assert.Contains(MinigameType.MiniGame7FacialMask, seen);
 		}
 	}
 }

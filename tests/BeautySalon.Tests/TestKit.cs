@@ -359,19 +359,6 @@ public static class TestKit
 		return manager;
 	}
 
-	// Runs the steps as a minigame scene's MiniGameTester does, with the preparer's animal.
-	public static MiniGameTester Tester (AnimalType type, Gender gender)
-	{
-		DropKitCamera();
-		GameObject go = new GameObject("minigametester");
-		MiniGameTester tester = go.AddComponent<MiniGameTester>();
-		BeautySalonMinigameTestPreparer preparer = go.AddComponent<BeautySalonMinigameTestPreparer>();
-		preparer.animalType = type;
-		preparer.animalGender = gender;
-		Engine.Frames(2);
-		return tester;
-	}
-
 	// Plays a minigame as the salon starts it: the chosen animal, BeautySalonLoader.LoadGameForAnimal through the
 	// real "loader" scene (Loader + BeautySalonLoader), the minigame scene built by build, then the step manager.
 	// "backbutton" and "salon" are registered as empty scenes.

@@ -99,6 +99,7 @@ public class TestScenesAndHelpersTests
 		{
 			Tap(buttons[state]);
 			Assert.Equal(state + ": " + face, state + ": " + Face(h));
+			Assert.Equal(state == TestStates.Sniff, h.Find("head/mouth").animation.IsPlaying("bearsniff"));
 			Engine.Seconds(back - 0.1f);
 			Assert.StartsWith(state + ": " + face.Substring(0, face.LastIndexOf(' ')), state + ": " + Face(h));
 			Engine.Seconds(0.1f);
@@ -110,6 +111,10 @@ public class TestScenesAndHelpersTests
 		Assert.Equal(0.1f, eyes.localPosition.magnitude, 3);
 		Tap(buttons[TestStates.ClearLookAt]);
 		Assert.Contains("ClearLookAt", Engine.Log);
+		// cleared, the eyes follow the finger again
+		Press(new Vector3(-0.6f, 0.3f, 2f));
+		Engine.Seconds(1f);
+		Assert.True(eyes.localPosition.x < -0.05f);
 	}
 
 	// ---- 52: PandaTest with PandaButton ----

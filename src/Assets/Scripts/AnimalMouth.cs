@@ -62,7 +62,7 @@ public class AnimalMouth : MonoBehaviour {
 		DisableAllSprites();
 		mouth.sniff.localScale = Vector3.one;
 		string animationName = animalType.ToString() + "sniff";
-		AnimationClip clip = animation.GetClip(animationName);
+		AnimationClip clip = animation.GetClip(animationName.ToLower());
 		
 		if(clip != null) {
 			animation.Play(animationName.ToLower());

@@ -14,7 +14,7 @@ public class BeautySalonMusicSupplier {
 		switch(sceneName) {
 			case "intro" : clipName = "splash screen music";break;
 			case "salon" : clipName = "main background music";break;
-			case "parents" : clipName = "main background music";break;
+			case "parents" : case "ParentsPage" : case "CsParentsPageLandscape" : case "CsParentsPagePortrait" : clipName = "main background music";break;
 			default : clipName = "game background music " + ((Mathf2.BetterRandomInt(0,1) == 1) ?"1":"2"); break;
 		}
 		

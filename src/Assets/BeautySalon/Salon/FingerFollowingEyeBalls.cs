@@ -83,9 +83,9 @@ public class FingerFollowingEyeBalls : MonoBehaviour {
 	
 	public void SetLookAtPosition(Vector3 position){
 		
+		resumeFollowingOnLookAtClear = following;
 		ToggleFollowing(false);
 		SetWorldLookAt(position);
-		resumeFollowingOnLookAtClear = following;
 	}
 	
 	public void ClearLookAtPosition(){

@@ -144,7 +144,7 @@ public class FacePaintingStep1 : MonoBehaviour {
 	
 	void RestartExpressionTimers() {
 		Invoke("Blink",UnityEngine.Random.Range(6f,10f));
-		Invoke("LookCurious",UnityEngine.Random.Range(10f,15f));
+		Invoke("MakeAnimalCurious",UnityEngine.Random.Range(10f,15f));
 	}
 	
 	void OnStickerButton(FacePaintingStickerButton sticker) {
@@ -248,7 +248,7 @@ public class FacePaintingStep1 : MonoBehaviour {
 			}
 			else
 			{
-				CancelInvoke();
+				CancelInvoke("ToggleDark");
 			}
 			
 		}

@@ -78,8 +78,8 @@ public class StickTriggerBehaviour : MonoBehaviour {
 	
 	void OnTriggerExit(Collider c)
 	{
-		LipStick lipstick = c.transform.parent.GetComponent<LipStick>();
-		if(lipstick)
+		AnimalLips animalLips = c.transform.parent.GetComponent<AnimalLips>();
+		if(animalLips)
 		{
 			canPlaySound = false;
 		}
