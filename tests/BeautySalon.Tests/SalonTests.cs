@@ -234,11 +234,15 @@ public class SalonTests
 		Engine.Seconds(1f);
 		Assert.Equal(10f, Cam().transform.position.y, 2);
 
-		// the next visitor gets the other chair
+		// the next visitors get the other chairs
 		BeautySalonAnimal b = Newcomer(a);
 		Cam().MoveToFloor(1, true);
 		LetIn(b);
-		Assert.NotSame(chair, Seat(b));
+		BeautySalonChair second = Seat(b);
+		BeautySalonAnimal c = Newcomer(a, b);
+		Cam().MoveToFloor(1, true);
+		LetIn(c);
+		Assert.Equal(3, new[] { chair, second, Seat(c) }.Distinct().Count());
 	}
 
 	[Fact]
