@@ -217,7 +217,7 @@ public class SalonTests
 		Tap(a.gameObject);
 		Assert.Equal(BeautySalonAnimalState.MovingToChair, a.GetState());
 		Assert.False(Spot(1).claimed);
-		BeautySalonChair chair = new[] { Chair(1), Chair(2), Chair(3) }.Single(c => c.GetOccupant() == a);
+		BeautySalonChair chair = UnityObjectHelper.FindObjectsByType<BeautySalonChair>().Single(c => c.GetOccupant() == a);
 		Assert.True(Cam().IsLocked());
 		Assert.Equal(2, Cam().GetCurrentFloor());
 		Until(() => a.GetState() == BeautySalonAnimalState.WaitingAtChair, 1.1f);
@@ -604,7 +604,7 @@ public class SalonTests
 		// in the chairs: the bath tubs of the free chairs are ready before the second one comes, so it sits in a bath
 		BeautySalonAnimal b = Newcomer(a);
 		int chair = Seat(a).GetId();
-		foreach (BeautySalonChair free in new[] { Chair(1), Chair(2), Chair(3) }.Where(c => c.GetId() != chair))
+		foreach (BeautySalonChair free in UnityObjectHelper.FindObjectsByType<BeautySalonChair>().Where(c => c.GetId() != chair))
 		{
 			Tap(GameObject.Find("bathbutton" + free.GetId()));
 			Assert.True(free.transform.Find("tub/steam").particleEmitter.emit);
