@@ -51,6 +51,7 @@ public class BeautySalonBook : MonoBehaviour
             this.sprite.spriteId = this.sprite.collection.GetSpriteIdByName(this.baseSpriteName);
 
             this.owner.SetOwnedBook(null);
+            this.owner = null;
         }
     }
 

@@ -45,7 +45,7 @@ public class URLEncodedData
 				return false;
 			}
 			parts[1] = UnityEngine.WWW.UnEscapeURL(parts[1]);
-			dictionary.Add(parts[0],parts[1]);
+			dictionary[parts[0]] = parts[1];
 		}
 	
 		return true;

@@ -228,6 +228,8 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
 				
 				for(int i=0;i<gameObjects.Count;i++) //Loop through the list of objects to send messages to
 				{
+					if(gameObjects[i] == null)
+						continue;
 					gameObjects[i].SendMessage(functionToCall,inputTouch,SendMessageOptions.DontRequireReceiver);
 				
 					//If the touch origin matches the release origin, plan to send all the messages

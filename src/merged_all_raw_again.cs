@@ -211,6 +211,7 @@ public class Minigame7Step2 : MonoBehaviour {
         int rand = UnityEngine.Random.Range (0, 3);
         switch (rand) {
         case 0:
+            Invoke ("PlayAnimalCurious", UnityEngine.Random.Range (2f, 3.5f));
             break;
         default:
             Invoke ("PlayAnimalBlink", UnityEngine.Random.Range (2f, 3.5f));
@@ -318,7 +319,7 @@ public class Minigame7Step3 : MonoBehaviour {
         cucumber.PlayShrinkenAnimation (animalCucumberSize[head.animalType]);
         cucumber.PlayMoveToAnimation (-0.01f * cucumbersPlaced);
 
-        CancelInvoke ();
+        CancelInvoke ("HandInCucumber");
         if (cucumbersPlaced >= cucumbers.Length) {
             isFinished = true;
             Invoke ("EndStep", 1.9f);
@@ -466,6 +467,7 @@ public class Minigame7Step4 : MonoBehaviour {
         int rand = UnityEngine.Random.Range (0, 2);
         switch (rand) {
         case 0:
+            Invoke ("PlayAnimalCurious", UnityEngine.Random.Range (1.5f, 3f));
             break;
         default:
             Invoke ("PlayAnimalBlink", UnityEngine.Random.Range (1.5f, 3f));

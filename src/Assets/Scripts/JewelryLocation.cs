@@ -77,7 +77,7 @@ public class JewelryLocation : MonoBehaviour {
 
 		JeweleryItem jewel = other.GetComponent<JeweleryItem>();
 		if (jewel != null) {
-			if (jewel.IsPlacedToJewelery()) {
+			if (jewel.IsPlacedToJewelery() && jewel.GetCurrentLocation() == this) {
 				RemoveJewel(jewel);
 			}
 		}

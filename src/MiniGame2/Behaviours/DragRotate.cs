@@ -33,7 +33,7 @@ public class DragRotate : MonoBehaviour {
 			vectorFrom.Normalize();
 			vectorTo.Normalize();
 			
-			float angle = Vector3.Angle(vectorFrom, vectorTo) * Mathf.Rad2Deg;
+			float angle = Vector3.Angle(vectorFrom, vectorTo);
 			bool signedAngle =  Vector3.Cross(vectorFrom, vectorTo).z > 0;
 			angle = signedAngle  ? angle : -angle;
 			currentAngle += angle;

@@ -223,6 +223,8 @@ public class JewelList2 : DispatchingMonoBehaviour
 
                     if (right != null)
                         bufJewel = right.CurrentJewel();
+                    else
+                        bufJewel = null;
                 }
 
                 break;
@@ -250,6 +252,8 @@ public class JewelList2 : DispatchingMonoBehaviour
 
                     if (left != null)
                         bufJewel = left.CurrentJewel();
+                    else
+                        bufJewel = null;
                 }
 
                 break;

@@ -104,6 +104,7 @@ public class JewelryItemList : MonoBehaviour
 
             prevJewel = jewel;
         }
+        sorted.Sort((a, b) => b.CurrentLocationIndex().CompareTo(a.CurrentLocationIndex()));
         return sorted;
     }
 }

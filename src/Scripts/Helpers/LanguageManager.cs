@@ -9,7 +9,7 @@ public class LanguageManager{
 	private static SystemLanguage currentLanguage;
 	
 	public static void Load(SystemLanguage language){
-		if(currentLanguage == language)return; // don't load the same language twice
+		if(lookup != null && currentLanguage == language)return; // don't load the same language twice
 
 		TextAsset file = Resources.Load("language/"+language.ToString()) as TextAsset;
 		if(file == null){

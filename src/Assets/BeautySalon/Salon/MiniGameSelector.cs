@@ -66,6 +66,7 @@ public class MiniGameSelector {
 		AnimalType animalType;
 		
 		var disallowed = GetDisallowedAnimalsForGame(gameType);
+		disallowed.RemoveAll(i => !animalList.GetRemaining().Contains(i));
 		
 		foreach (var i in disallowed){
 			animalList.RemoveFromRemaining(i);

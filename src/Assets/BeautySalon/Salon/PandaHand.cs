@@ -68,13 +68,14 @@ public class PandaHand : MonoBehaviour {
 		if (holdingItem && holdingItem.transform.parent == anchor)
 			holdingItem.transform.parent = null;
 		
+		GameObject item = holdingItem;
 		holdingItem = null;
 		
 		PlayPickUpToolSound();
 		
 		isAnimating = true;
 		AnimationHelper.SetPlaySpeed(animation, 1);
-		return holdingItem;
+		return item;
 		
 	}
 	

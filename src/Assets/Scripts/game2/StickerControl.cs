@@ -98,7 +98,7 @@ public class StickerControl : MonoBehaviour {
 	bool AssertHitFingerTrigger(List<RaycastHit> hitList, out Transform slide){
 		bool hitPaperSlide = false;
 		slide = null;
-		RaycastHit hit = hitList.Find(delegate (RaycastHit hit1) { return hit1.transform.parent.GetComponent<Painting>() != null; });
+		RaycastHit hit = hitList.Find(delegate (RaycastHit hit1) { return hit1.transform.parent != null && hit1.transform.parent.GetComponent<Painting>() != null; });
 		if (hit.transform != null)
 		{
 			slide = hit.transform;

@@ -46,6 +46,8 @@ public class PhysicDrag : MonoBehaviour {
 	}
 	
 	private void OnTouchReleaseAnywhere(UnityInputDetectorTouch touch){
+		if(dragging)
+			Dispatch("OnDragEnd");
 		dragging = false;
 		if(lockOnRelease){
 			rigidbody.isKinematic = true;

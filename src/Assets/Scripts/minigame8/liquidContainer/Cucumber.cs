@@ -27,6 +27,7 @@ public class Cucumber : DispatchingMonoBehaviour {
 	private void OnTouch(UnityInputDetectorTouch touch) {
 		if (!isTouchedFirstTime) {
 			grabSound.Play();
+			isTouchedFirstTime = true;
 		}
 
 		if (isPlaced) {

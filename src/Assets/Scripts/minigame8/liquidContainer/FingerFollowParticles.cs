@@ -13,7 +13,7 @@ public class FingerFollowParticles : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (Input.GetMouseButtonDown(0)) {
+		if (Input.GetMouseButton(0)) {
 
 			Vector3 pos = Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
 			pos.z = followParticle.transform.position.z;
@@ -21,6 +21,8 @@ public class FingerFollowParticles : MonoBehaviour {
 			followParticle.transform.position = pos;
 			followParticle.emit = true;
 
+		} else {
+			followParticle.emit = false;
 		}
 	}
 

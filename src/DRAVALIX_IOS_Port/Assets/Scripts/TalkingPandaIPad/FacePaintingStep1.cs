@@ -229,6 +229,7 @@ public class FacePaintingStep1 : MonoBehaviour {
 		transform.FindChild("lamp/lightbutton").collider.enabled = false;
 		
 		state = State.None;
+		CancelInvoke("ToggleDark");
 		if(!isDark) { ToggleDark(); }
 		transform.Find("endparticles").GetComponent<EndParticles>().Show();
 		doneSound.Play();

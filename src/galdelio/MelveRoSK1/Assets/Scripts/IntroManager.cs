@@ -53,7 +53,7 @@ public class IntroManager : MonoBehaviour
 	}
 	
 	void TryInitialize(){
-		Debug.Log("obbDownloader.NeedFinishDownload() " +  obbDownloader.NeedFinishDownload());
+		Debug.Log("obbDownloader.NeedFinishDownload() " +  (obbDownloader != null && obbDownloader.NeedFinishDownload()));
 		if( obbDownloader != null && obbDownloader.NeedFinishDownload() ){
 			return;
 		}

@@ -95,6 +95,7 @@ public class LipStick : DispatchingMonoBehaviour {
             	capRigi.AddForce(deviation * Vector3.up * 250);
 				
 				DispatchMessage("OnLipstickSelected",this);
+				state = State.None;
 				
 				animation.Play("stickholderanim");
 				

@@ -328,6 +328,8 @@ public class BeautySalonAnimal : DispatchingMonoBehaviour
             case BeautySalonAnimalState.WaitingInside:
                 List<BeautySalonChair> chairs = UnityObjectHelper.FindObjectsByTypeAsList<BeautySalonChair>();
                 chairs.RemoveAll((BeautySalonChair c) => c.GetOccupant() != null);
+                if (chairs.Count == 0)
+                    break;
                 
                 int rand = Mathf2.BetterRandomInt(0, chairs.Count-1);
                 BeautySalonChair targetChair = chairs[rand];
