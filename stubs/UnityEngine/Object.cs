@@ -8,6 +8,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+	public class MissingReferenceException : Exception { public MissingReferenceException (string message) : base(message) { } }
 	public enum Space { World = 0, Self = 1 }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -227,6 +228,8 @@ namespace UnityEngine
 		public void SendMessage (string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options)
 		{
+			if (destroyed)
+				throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
 			if (!Messages.Send(this, methodName, value, value != null) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

@@ -37,4 +37,23 @@ public class EngineAndPluginsTests
 		Engine.Seconds(0.15f);
 		Assert.False(poof.renderer.enabled);
 	}
+
+	// A listener destroyed without being removed is passed over: the release still ends the drag.
+	[Fact]
+	public void ATouchPassesOverAListenerDestroyedWithoutBeingRemoved ()
+	{
+		Begin();
+		GameObject pad = Child(null, "pad", new Vector3(0f, 0f, 1f));
+		Box(pad, new Vector3(0.2f, 0.2f, 0.2f));
+		GameObject gone = new GameObject("gone");
+		pad.AddComponent<UnityInputDetectorBehaviour>().addExternalListener(gone);
+		pad.AddComponent<Drag>();
+		Object.Destroy(gone);
+		Engine.Frame();
+		Drag(pad.transform.position, new Vector3(0.5f, 0f, 1f));
+		Engine.SetMouse(ScreenOf(new Vector3(-0.5f, 0f, 1f)), false);
+		Engine.Frame();
+		Assert.Equal(0.5f, pad.transform.position.x, 3);
+		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+	}
 }

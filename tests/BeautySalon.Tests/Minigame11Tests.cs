@@ -8,6 +8,13 @@ using static TestKit;
 // played as the salon starts it (BeautySalonLoader.LoadGameForAnimal) through the game's three steps.
 public class Minigame11Tests
 {
+	// Hears the end of a PhysicDrag (nothing in the game listens to it).
+	class DragEnds : MonoBehaviour
+	{
+		public int count;
+		void OnDragEnd () { count++; }
+	}
+
 	static readonly Color Red = new Color(1f, 0f, 0f, 1f), Blue = new Color(0f, 0f, 1f, 1f);
 	static readonly Color Yellow = new Color(1f, 1f, 0f, 1f), Magenta = new Color(1f, 0f, 1f, 1f);
 
@@ -245,6 +252,8 @@ public class Minigame11Tests
 		Assert.Equal(new Vector3(-0.3f, 0.3f, 2f), nails[0].transform.position);
 		Assert.Equal("anchor", file.transform.parent.name);
 
+		DragEnds ends = new GameObject("listener").AddComponent<DragEnds>();
+		file.GetComponent<PhysicDrag>().AddEventListener(ends.gameObject);
 		Press(file.transform.position);
 		Assert.Null(file.transform.parent);
 		Assert.True(Audio(file.gameObject, "TakeHandSound").isPlaying);
@@ -265,6 +274,7 @@ public class Minigame11Tests
 		}
 		Assert.True(emitted);
 		Release();
+		Assert.Equal(1, ends.count);
 		Assert.False(file.collider.enabled);
 		Assert.Equal(Vector3.zero, Camera.main.transform.position);
 

@@ -462,4 +462,21 @@ public class Minigame1And2Tests
 		Engine.Seconds(12f);
 		Assert.False(curious.isPlaying);
 	}
+
+	// DragRotate (in no scene yet): a finger swept a quarter turn about the object turns it a quarter turn.
+	[Fact]
+	public void DraggingAroundARotatableTurnsItByTheAngleSwept ()
+	{
+		Begin();
+		GameObject knob = Child(null, "knob", new Vector3(0f, 0f, 1f));
+		Box(knob, new Vector3(0.4f, 0.4f, 0.2f));
+		knob.AddComponent<DragRotate>().maxAngle = 180f;
+		Engine.Frame();
+		Press(new Vector3(0.15f, 0f, 1f));
+		for (int a = 30; a <= 90; a += 30)
+			MoveTo(new Vector3(0.15f * Mathf.Cos(a * Mathf.Deg2Rad), 0.15f * Mathf.Sin(a * Mathf.Deg2Rad), 1f));
+		Engine.Frame();
+		Assert.Equal(90f, knob.transform.rotation.eulerAngles.z, 0);
+		Release();
+	}
 }

@@ -443,4 +443,19 @@ public class Minigame7And8Tests
 		Assert.Equal(p.y - 0.1f / 30f, hair.transform.position.y, 4);
 		Assert.Equal(p.x, hair.transform.position.x, 4);
 	}
+
+	// Take gives the caller what the hand held, loose from the anchor.
+	[Fact]
+	public void ThePandaHandsTakeReturnsTheToolItHeld ()
+	{
+		Begin();
+		PandaHand hand = PandaHand(Child(null, "step3"), new Vector3(0.9f, -0.6f, 1f));
+		GameObject tool = Child(null, "tool");
+		Engine.Frame();
+		hand.Show(tool);
+		Engine.Seconds(1f);
+		Assert.Same(Anchor(3), tool.transform.parent);
+		Assert.Same(tool, hand.Take());
+		Assert.Null(tool.transform.parent);
+	}
 }

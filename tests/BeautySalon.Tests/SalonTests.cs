@@ -245,6 +245,23 @@ public class SalonTests
 		Assert.Equal(3, new[] { chair, second, Seat(c) }.Distinct().Count());
 	}
 
+	// In a salon with fewer chairs than waiting spots, a visitor tapped while every chair is taken stays at its spot.
+	[Fact]
+	public void AWaitingVisitorTappedWhileEveryChairIsTakenStaysAtItsSpot ()
+	{
+		Open(() => { foreach (string c in new[] { "floor2/chair2", "floor2/chair3" }) UnityEngine.Object.DestroyImmediate(GameObject.Find(c)); });
+		BeautySalonAnimal a = Visitors().Single();
+		LetIn(a);
+		Seat(a);
+		BeautySalonAnimal b = Newcomer(a);
+		Cam().MoveToFloor(1, true);
+		LetIn(b);
+		Tap(b.gameObject);
+		Assert.Equal(BeautySalonAnimalState.WaitingInside, b.GetState());
+		Assert.True(Spot(b.GetTargetId()).claimed);
+		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+	}
+
 	[Fact]
 	public void TappingASeatedVisitorsBalloonOrBodyStartsItsMinigameAndTheServedVisitorLeaves ()
 	{
@@ -580,6 +597,18 @@ public class SalonTests
 		Assert.Null(a.GetOwnedBook());
 		Assert.Equal("book", Shown(book.transform.Find("Sprite").GetComponent<tk2dSprite>()));
 		Near(bookHome, book.transform.position);
+		// a second book put on the visitor stays its own when the first is picked up again
+		GameObject book2 = (GameObject)UnityEngine.Object.Instantiate(book, bookHome + new Vector3(0f, 1f, 0f), Quaternion.identity);
+		Engine.Frame();
+		Press(book2.transform.position);
+		MoveTo(book2.transform.position + new Vector3(1f, 0f, 0f), 3);
+		MoveTo(a.transform.position, 5);
+		Release();
+		Engine.Seconds(1f);
+		Drag(bookHome, bookHome + new Vector3(1f, 1f, 0f));
+		Engine.Seconds(1f);
+		Assert.Same(book2.GetComponent<BeautySalonBook>(), a.GetOwnedBook());
+		Assert.Same(a.GetBookPoint(), book2.transform.parent);
 
 		// the cup: the visitor drinks, smiles, and the cup comes back
 		BeautySalonCup cup = Find<BeautySalonCup>("cup");
@@ -827,6 +856,22 @@ public class SalonTests
 		AudioSource music = GameObject.Find(clip).GetComponent<AudioSource>();
 		Assert.True(music.isPlaying);
 		return music.clip.name;
+	}
+
+	// An intro whose obbdownloader child has no downloader still plays, and Play leads to the salon.
+	[Fact]
+	public void TheIntroWithoutADownloaderPlaysAndLeadsToTheSalon ()
+	{
+		Begin();
+		Restart();
+		Engine.RegisterScene("intro", () => { Scenes.IntroScene(); UnityEngine.Object.DestroyImmediate(GameObject.Find("intro/obbdownloader").GetComponent<OBBDownloader>()); });
+		Application.LoadLevel("intro");
+		Engine.Frames(2);
+		Animation intro = GameObject.Find("intro").animation;
+		Assert.True(intro.isPlaying);
+		Until(() => !intro.isPlaying && !CsMainScreenOverlay.IsScreenCovering(), 10f);
+		Tap(GameObject.Find("intro/playbutton"));
+		NextSalon();
 	}
 
 	[Fact]
