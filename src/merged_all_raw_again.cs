@@ -351,6 +351,7 @@ public class Minigame7Step3 : MonoBehaviour {
         int rand = UnityEngine.Random.Range (0, 4);
         switch (rand) {
         case 0:
+            Invoke ("DoRandomAnimalExpression", UnityEngine.Random.Range (2f, 3.5f));
             break;
         default:
             Invoke ("PlayAnimalBlink", UnityEngine.Random.Range (2f, 3.5f));
