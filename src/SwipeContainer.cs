@@ -44,7 +44,6 @@ public class SwipeContainer : DispatchingMonoBehaviour
 			if(IsOutOfBounds()){
 				rawDelta *= endZoneSpeedPerc;
 			}
-			Vector3 resMouse = lastWorldMouse + rawDelta;
 			
 			if(isVertical){
 				container.transform.position += new Vector3(0,rawDelta.y,0);

@@ -36,7 +36,6 @@ public class MiniGameTester : DispatchingMonoBehaviour{
 		}else{
 			manager.Initialize(0);
 		}
-		tk2dTextureLoader tex = (tk2dTextureLoader)tk2dTextureLoader.FindObjectOfType(typeof(tk2dTextureLoader));
 		initialized = true;
 	}
 }

@@ -44,7 +44,6 @@ public class GameStepManager : DispatchingMonoBehaviour {
 	}
 	
 	private void FindSteps(){
-		GameStepManager stepMgr = FindObjectOfType(typeof(GameStepManager)) as GameStepManager;
 		GameStepInfo[] g = FindObjectsOfType(typeof(GameStepInfo)) as GameStepInfo[];
 		steps = new List<GameStepInfo>(g);
 		steps.Sort(SortSteps);
