@@ -44,8 +44,7 @@ public class GameStepManager : DispatchingMonoBehaviour {
 	}
 	
 	private void FindSteps(){
-		GameStepInfo[] g = FindObjectsOfType(typeof(GameStepInfo)) as GameStepInfo[];
-		steps = new List<GameStepInfo>(g);
+		steps = new List<GameStepInfo>(FindObjectsOfType(typeof(GameStepInfo)) as GameStepInfo[]);
 		steps.Sort(SortSteps);
 		foreach(GameStepInfo go in steps){
 			go.camera.enabled = false;
