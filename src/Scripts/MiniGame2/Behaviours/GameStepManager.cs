@@ -46,10 +46,10 @@ public class GameStepManager : DispatchingMonoBehaviour {
 	private void FindSteps(){
 		steps = new List<GameStepInfo>(FindObjectsOfType(typeof(GameStepInfo)) as GameStepInfo[]);
 		steps.Sort(SortSteps);
-		foreach(GameStepInfo go in steps){
-			go.camera.enabled = false;
-			go.camera.tag = string.Empty;
-			AudioListener l = go.camera.GetComponent<AudioListener>();
+		foreach(GameStepInfo step in steps){
+			step.camera.enabled = false;
+			step.camera.tag = string.Empty;
+			AudioListener l = step.camera.GetComponent<AudioListener>();
 			if(l != null)l.enabled = false;
 		}
 	}
