@@ -20,8 +20,7 @@ public class URLEncodedData
 	
 	public bool TryGetValue(string key, out string val)
 	{
-		bool worked = dictionary.TryGetValue(key,out val);
-		return worked;
+		return dictionary.TryGetValue(key,out val);
 	}
 	
 	public bool Load(string data)

@@ -48,8 +48,7 @@ public class VectrosityLineDrawer : MonoBehaviour
 	public List<Vector3> GetPoints()
 	{
 		if(points != null){
-			List<Vector3> newPoints = new List<Vector3>(points);
-			return newPoints;
+			return new List<Vector3>(points);
 		}
 		else
 		{

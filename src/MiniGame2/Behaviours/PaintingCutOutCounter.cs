@@ -32,7 +32,6 @@ public class PaintingCutOutCounter : MonoBehaviour {
 	}
 	
 	void Update(){
-		int remove = painting.GetLastAmountClearedPixels();
-		remainingPixels -= remove;
+		remainingPixels -= painting.GetLastAmountClearedPixels();
 	}
 }

@@ -39,26 +39,21 @@ public class AndroidFacebookLauncher {
 	
 	static int GetIntentActivitiesSize (AndroidJavaObject packageManager, AndroidJavaObject intentObject) {
 		AndroidJavaObject listIntents = packageManager.Call<AndroidJavaObject>("queryIntentActivities", new object[2]{intentObject, 0});
-		int size = listIntents.Call<int>("size");
-		return size;
+		return listIntents.Call<int>("size");
 	}
 	
 	static AndroidJavaObject CreateUriFromUriString (string uriString) {
 		AndroidJavaClass jclass = new AndroidJavaClass ("android.net.Uri");
-		AndroidJavaObject data = jclass.CallStatic<AndroidJavaObject> ("parse", uriString);
-		return data;
+		return jclass.CallStatic<AndroidJavaObject> ("parse", uriString);
 	}
 
 	static AndroidJavaObject GetViewForData (AndroidJavaObject data) {
-		AndroidJavaObject viewObject = new AndroidJavaObject("android.content.Intent", new object[2]{"android.intent.action.VIEW", data});
-		return viewObject;
+		return new AndroidJavaObject("android.content.Intent", new object[2]{"android.intent.action.VIEW", data});
 	}
 
 	static AndroidJavaObject GetUnityPlayerActivity () {
 		AndroidJavaClass jclass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject plyrActivity = jclass.GetStatic<AndroidJavaObject>("currentActivity");
-
-		return plyrActivity;
+		return jclass.GetStatic<AndroidJavaObject>("currentActivity");
 	}
 	#endregion
 }

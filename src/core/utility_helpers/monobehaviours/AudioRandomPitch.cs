@@ -22,7 +22,6 @@ public class AudioRandomPitch : MonoBehaviour {
 	}
 
 	void Reset () {
-		float pitch = Random.Range (minPitch, maxPitch);
-		this.audio.pitch = pitch;
+		this.audio.pitch = Random.Range (minPitch, maxPitch);
 	}
 }
