@@ -28,7 +28,7 @@ public class PaintingCutOutCounter : MonoBehaviour {
 		return remainingPixels;
 	}
 	public float GetRemainingPercentage(){
-		return ((float)remainingPixels / (float)totalPixels);
+		return ((float)remainingPixels / totalPixels);
 	}
 	
 	void Update(){
