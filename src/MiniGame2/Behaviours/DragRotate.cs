@@ -34,8 +34,8 @@ public class DragRotate : MonoBehaviour {
 			vectorTo.Normalize();
 			
 			float angle = Vector3.Angle(vectorFrom, vectorTo);
-			bool signedAngle =  Vector3.Cross(vectorFrom, vectorTo).z > 0;
-			angle = signedAngle  ? angle : -angle;
+			bool counterClockwise =  Vector3.Cross(vectorFrom, vectorTo).z > 0;
+			angle = counterClockwise  ? angle : -angle;
 			currentAngle += angle;
 			currentAngle = Mathf.Min(currentAngle, maxAngle);
 			currentAngle = Mathf.Max(currentAngle, minAngle);
