@@ -59,12 +59,12 @@ public class LanguageManager{
 		listeners.Remove(cb);
 	}
 	public static string GetSnippet(string id){
-		string container = string.Empty;
+		string snippet = string.Empty;
 		if(lookup != null && lookup.ContainsKey(id)){
-			container = lookup[id];
-			container = container.Replace('|',',');
+			snippet = lookup[id];
+			snippet = snippet.Replace('|',',');
 		}
-		return container;
+		return snippet;
 	}
 	public static SystemLanguage GetLoadedLanguage(){
 		return currentLanguage;
