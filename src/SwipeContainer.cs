@@ -140,29 +140,29 @@ public class SwipeContainer : DispatchingMonoBehaviour
 	private bool IsOutOfBounds(out float correction){
 		Bounds master = collider.bounds;
 		Bounds cont = container.collider.bounds;
-		bool outA = false;
+		bool outOfBounds = false;
 		if(isVertical){
 			if(cont.min.y > master.min.y){
-				outA = true;
+				outOfBounds = true;
 				correction = master.min.y - cont.min.y;
 			}else if(cont.max.y < master.max.y){
-				outA = true;
+				outOfBounds = true;
 				correction = master.max.y - cont.max.y;
 			}else{
 				correction = 0;
 			}
 		}else{
 			if(cont.min.x > master.min.x){
-				outA = true;
+				outOfBounds = true;
 				correction = master.min.x - cont.min.x;
 			}else if(cont.max.x < master.max.x){
-				outA = true;
+				outOfBounds = true;
 				correction = master.max.x - cont.max.x;
 			}else{
 				correction = 0;
 			}
 		}
-		return outA;
+		return outOfBounds;
 	}
 	
 	private void MeasureSpeed(){
