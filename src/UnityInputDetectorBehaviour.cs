@@ -195,7 +195,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
 			if((uInput.detectMove || end || began) && uInput && uInput.enabled)
 			{
 				
-				bool onTouchButNoRelease = false;
+				bool touchedAndReleased = false;
 				
 				
 				//Select which event to send, and which array list to send to
@@ -208,7 +208,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
 				{
 					if(lastTouchedDetector == uInput)
 					{
-						onTouchButNoRelease =true;
+						touchedAndReleased =true;
 					}
 					lastTouchedDetector = null;
 					functionToCall = "OnTouchRelease";
@@ -233,7 +233,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
 					gameObjects[i].SendMessage(functionToCall,inputTouch,SendMessageOptions.DontRequireReceiver);
 				
 					//If the touch origin matches the release origin, plan to send all the messages
-					if(onTouchButNoRelease){
+					if(touchedAndReleased){
 						gameObjects[i].SendMessage("OnTouchAndRelease",inputTouch,SendMessageOptions.DontRequireReceiver);
 					}
 				}
