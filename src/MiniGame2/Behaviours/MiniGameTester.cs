@@ -9,8 +9,8 @@ public class MiniGameTester : DispatchingMonoBehaviour{
 	public static bool allowTesters = true;
 	
 	void Awake(){
-		MiniGameTester[] manys = FindObjectsOfType(typeof(MiniGameTester)) as MiniGameTester[];
-		if(manys.Length > 1){
+		MiniGameTester[] testers = FindObjectsOfType(typeof(MiniGameTester)) as MiniGameTester[];
+		if(testers.Length > 1){
 			Destroy(gameObject);
 			return;
 		}
