@@ -187,8 +187,8 @@ public class BeautySalonAnimal : DispatchingMonoBehaviour
 
     private void OnTweenToChairComplete()
     {
-        Transform findTestTrans1 = GameObject.Find("salon" + this.animalType.ToString().ToLower() + "(Clone)").transform.Find("comfortablesound");
-        findTestTrans1.audio.Play();
+        Transform comfortableSound = GameObject.Find("salon" + this.animalType.ToString().ToLower() + "(Clone)").transform.Find("comfortablesound");
+        comfortableSound.audio.Play();
 
         this.state = BeautySalonAnimalState.WaitingAtChair;
 
@@ -256,19 +256,19 @@ public class BeautySalonAnimal : DispatchingMonoBehaviour
                 this.WalkToWaitingSpot(waitingSpot);
                 break;
             case BeautySalonAnimalState.WaitingInside:
-                BeautySalonWaitingSpot waitingSpot1 = this.GetWaitingSpotById(this.targetId);
-                waitingSpot1.claimed = true;
-                this.transform.position = waitingSpot1.GetAnimalPosition() - this.localMarkerPosition;
+                BeautySalonWaitingSpot spot = this.GetWaitingSpotById(this.targetId);
+                spot.claimed = true;
+                this.transform.position = spot.GetAnimalPosition() - this.localMarkerPosition;
                 break;
             case BeautySalonAnimalState.MovingToChair:
-                BeautySalonChair chair1 = this.GetChairById(this.targetId);
-                this.MoveToChair(chair1);
+                BeautySalonChair targetChair = this.GetChairById(this.targetId);
+                this.MoveToChair(targetChair);
                 break;
             case BeautySalonAnimalState.WaitingAtChair:
-                BeautySalonChair chair2 = this.GetChairById(this.targetId);
-                chair2.Occupy(this);
-                this.transform.position = chair2.GetAnimalMarker().position - this.localMarkerPosition;
-                this.transform.parent = chair2.GetAnimalMarker();
+                BeautySalonChair chair = this.GetChairById(this.targetId);
+                chair.Occupy(this);
+                this.transform.position = chair.GetAnimalMarker().position - this.localMarkerPosition;
+                this.transform.parent = chair.GetAnimalMarker();
 
                 this.graphics.ChangeStyle(this.style);
 
