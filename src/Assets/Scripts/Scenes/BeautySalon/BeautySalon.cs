@@ -165,11 +165,11 @@ public class BeautySalon : MonoBehaviour
     private BeautySalonAnimal DeserializeAnimal(BeautySalonAnimalSerializeData data)
     {
         GameObject animalObj = UnityEngine.Object.Instantiate(this.animalType2Prefab[data.animalType]) as GameObject;
-        BeautySalonAnimal Animal = animalObj.GetComponent<BeautySalonAnimal>();
-        Animal.DeserializeFromData(data);
-        Animal.AddEventListener(this.gameObject);
+        BeautySalonAnimal animal = animalObj.GetComponent<BeautySalonAnimal>();
+        animal.DeserializeFromData(data);
+        animal.AddEventListener(this.gameObject);
 
-        return Animal;
+        return animal;
     }
 
     private void OnTouch(UnityInputDetectorTouch touch)
