@@ -118,10 +118,10 @@ public class BeautySalonCamera : DispatchingMonoBehaviour
         }
         else
         {
-            float offsetNeededFromCurrentFloor = Mathf.Abs(Input.mousePosition.y - lastMouseScreenPosition.y) / camera.GetScreenHeight();
+            float movedScreenPerc = Mathf.Abs(Input.mousePosition.y - lastMouseScreenPosition.y) / camera.GetScreenHeight();
 
             // now we're dragging
-            if (offsetNeededFromCurrentFloor >= movementBeforeDragScreenPerc)
+            if (movedScreenPerc >= movementBeforeDragScreenPerc)
             {
                 lastMouseScreenPosition = Input.mousePosition;
                 dragStartMouseScreenPosition = Input.mousePosition;
@@ -185,17 +185,17 @@ public class BeautySalonCamera : DispatchingMonoBehaviour
 
             float newY = transform.position.y + cameraDeltaY;
 
-            Vector3 floor1pos = floors[1].GetCameraPosition();
-            Vector3 floor3pos = floors[floors.Count].GetCameraPosition();
-            bool beyondMax = newY < floor1pos.y;
-            bool beyondMin = newY > floor3pos.y;
+            Vector3 firstFloorPos = floors[1].GetCameraPosition();
+            Vector3 lastFloorPos = floors[floors.Count].GetCameraPosition();
+            bool beyondMax = newY < firstFloorPos.y;
+            bool beyondMin = newY > lastFloorPos.y;
             if (beyondMax || beyondMin)
             {
                 if (topBottomVisiblePercentage == 0)
                 {
                     cameraDeltaY = 0;
 
-                    transform.position = beyondMax ? floor1pos : floor3pos;
+                    transform.position = beyondMax ? firstFloorPos : lastFloorPos;
                 }
                 else
                 {
