@@ -102,7 +102,6 @@ public class BeautySalonCamera : DispatchingMonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             iTween.Stop(gameObject);
-            Vector3 v = camera.ScreenToWorldPoint(Input.mousePosition);
 
             lastMouseScreenPosition = Input.mousePosition;
 
