@@ -279,9 +279,9 @@ public class AnimalHead : MonoBehaviour {
 			return;
 		}
 		
-		string renderTextureName = alignBottom ? "bottommarker" : "normalmarker";
-		Vector3 normCamPos = transform.Find(renderTextureName).localPosition;
-		transform.position = position - normCamPos;
+		string markerName = alignBottom ? "bottommarker" : "normalmarker";
+		Vector3 markerPosition = transform.Find(markerName).localPosition;
+		transform.position = position - markerPosition;
 	
 	}
 	
@@ -405,35 +405,35 @@ public class AnimalHead : MonoBehaviour {
 	public PartyLookColliders PrepareForPartyLook() {
 		
 		Transform colliders = transform.Find("gameobjects/partylookcolliders");
-		PartyLookColliders loader = new PartyLookColliders();
+		PartyLookColliders objects = new PartyLookColliders();
 		
-		loader.diamondCollider = colliders.Find("DiamondCollider").collider;
+		objects.diamondCollider = colliders.Find("DiamondCollider").collider;
 		
-		loader.earringleftCollider = colliders.Find("EarringLeftCollider").collider;
-		loader.earringrightCollider = colliders.Find("EarringRightCollider").collider;
+		objects.earringleftCollider = colliders.Find("EarringLeftCollider").collider;
+		objects.earringrightCollider = colliders.Find("EarringRightCollider").collider;
 		
-		loader.glassesCollider = colliders.Find("GlassesCollider").collider;
-		loader.hatCollider = colliders.Find("HatCollider").collider;
-		loader.cheeckleftCollider = colliders.Find("LeftCheekCollider").collider;
-		loader.cheeckrightCollider = colliders.Find("RightCheekCollider").collider;
-		loader.mustacheCollider = colliders.Find("MustacheCollider").collider;
-		loader.noseCollider = colliders.Find("NoseCollider").collider;
+		objects.glassesCollider = colliders.Find("GlassesCollider").collider;
+		objects.hatCollider = colliders.Find("HatCollider").collider;
+		objects.cheeckleftCollider = colliders.Find("LeftCheekCollider").collider;
+		objects.cheeckrightCollider = colliders.Find("RightCheekCollider").collider;
+		objects.mustacheCollider = colliders.Find("MustacheCollider").collider;
+		objects.noseCollider = colliders.Find("NoseCollider").collider;
 		
 		clothes = ClothesType.Formal;
-		return loader;
+		return objects;
 	}
 	
 	public BlushObjects PrepareForBlushGame() {
 		
 		Transform blushes = transform.Find("gameobjects/blush");
-		BlushObjects loader = new BlushObjects();
+		BlushObjects objects = new BlushObjects();
 		
-		loader.leftCheek = blushes.Find("LeftCheek").gameObject;
-		loader.rightCheek = blushes.Find("RightCheek").gameObject;
+		objects.leftCheek = blushes.Find("LeftCheek").gameObject;
+		objects.rightCheek = blushes.Find("RightCheek").gameObject;
 		
 		clothes = ClothesType.Formal;
 		
-		return loader;
+		return objects;
 	}
 	
 	public JewelryObjects PrepareForJewelry() {
