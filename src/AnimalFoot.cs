@@ -63,8 +63,7 @@ public class AnimalFoot : MonoBehaviour
 
 	public static AnimalFoot GetCurrentFoot()
 	{
-		AnimalFoot foot = UnityObjectHelper.FindObjectByType<AnimalFoot>();
-		return foot;
+		return UnityObjectHelper.FindObjectByType<AnimalFoot>();
 	}
 
     public void PlayAmazedSounds()

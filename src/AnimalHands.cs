@@ -88,7 +88,6 @@ public class AnimalHands : MonoBehaviour
 	
 	private AnimationClip tryFindAnimation(Transform animatedTransform, string animationName)
 	{
-		AnimationClip clip = animatedTransform.animation.GetClip(animationName);
-		return clip;
+		return animatedTransform.animation.GetClip(animationName);
 	}
 }

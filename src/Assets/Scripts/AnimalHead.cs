@@ -303,8 +303,7 @@ public class AnimalHead : MonoBehaviour {
 	}
 	
 	public static AnimalHead GetCurrentHead() {
-		AnimalHead instance = UnityObjectHelper.FindObjectByType<AnimalHead>();
-		return instance;
+		return UnityObjectHelper.FindObjectByType<AnimalHead>();
 	}
 
 	public FacePaintingObjects PrepareForFacePainting() {

@@ -94,8 +94,7 @@ public class AnimalLips : MonoBehaviour {
 	}
 	
 	public static AnimalLips GetCurrentLips() {
-		AnimalLips instance = UnityObjectHelper.FindObjectByType<AnimalLips>();
-		return instance;
+		return UnityObjectHelper.FindObjectByType<AnimalLips>();
 	}
 	
 	public void PlayCuriousSound() {

@@ -68,8 +68,7 @@ public class AnimalNose : MonoBehaviour {
 	}
 	
 	public static AnimalNose GetCurrentNose() {
-		AnimalNose instance = UnityObjectHelper.FindObjectByType<AnimalNose>();
-		return instance;
+		return UnityObjectHelper.FindObjectByType<AnimalNose>();
 	}
 	
 	public void PlayGetHurtSounds() {

@@ -24,8 +24,7 @@ public class PersistentData {
 	
 	public void SetAnimalStates(List<BeautySalonAnimalSerializeData> states){
 		var list = new List<BeautySalonAnimalSerializeData>(states);
-		var last = list.Count - 1;
-		for (int i = last; i >= 0; i--){
+		for (int i = list.Count - 1; i >= 0; i--){
 			if (list[i] == null) list.RemoveAt(i);
 		}
 		animalStates = list;
