@@ -19,7 +19,7 @@ public class Panda : MonoBehaviour
     private Animation rotationAnimation;
     public float actionTimeoutTime = 5f;  
     
-    private bool armsOpenAction_busy = false;
+    private bool armsOpenBusy = false;
     
 
     enum IdleState
@@ -107,7 +107,7 @@ public class Panda : MonoBehaviour
     
     public void ShowFoldedArmsWink()
     {
-        if (armsOpenAction_busy == false) 
+        if (armsOpenBusy == false) 
         {
             ShowArmsFolded();
             
@@ -124,7 +124,7 @@ public class Panda : MonoBehaviour
 
     public void ShowOpenArms()
     {
-        armsOpenAction_busy = true;
+        armsOpenBusy = true;
 
         rotationAnimation.Play();
 
@@ -137,7 +137,7 @@ public class Panda : MonoBehaviour
     
     void ArmsnotOpen()
     {
-        armsOpenAction_busy = false;
+        armsOpenBusy = false;
     }
 
 
