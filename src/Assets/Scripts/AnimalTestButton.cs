@@ -5,9 +5,9 @@ public class AnimalTestButton : DispatchingMonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		Bounds verts = GetComponent<MeshFilter>().sharedMesh.bounds;
-		(collider as BoxCollider).center = verts.center;
-		(collider as BoxCollider).extents = verts.extents;
+		Bounds bounds = GetComponent<MeshFilter>().sharedMesh.bounds;
+		(collider as BoxCollider).center = bounds.center;
+		(collider as BoxCollider).extents = bounds.extents;
 	}
 	
 	// Update is called once per frame
