@@ -56,9 +56,9 @@ public class BeautySalonCurtain : DispatchingMonoBehaviour
             salonCamera.Lock(true);
         }
 
-        float direction = dragDistance / maxDraggableDistance;
+        float dragPercentage = dragDistance / maxDraggableDistance;
 
-        float scaleDelta = maxScaleChange * direction;
+        float scaleDelta = maxScaleChange * dragPercentage;
 
         float newScale = dragStartScaleX + scaleDelta;
         newScale = Mathf.Max(newScale, minScale);
