@@ -72,8 +72,8 @@ public class AnimalLips : MonoBehaviour {
 	public void FadeOutUnColoredLips(float time) {
 		
 		Color fromColor = unColoredLips.color;
-		Color drawColor = fromColor;
-		drawColor.a = 0f;
+		Color toColor = fromColor;
+		toColor.a = 0f;
 		
 		iTweenParams param = new iTweenParams();
 		
@@ -81,7 +81,7 @@ public class AnimalLips : MonoBehaviour {
 		param.easeType = iTween.EaseType.easeOutCubic;
 		
 		param.from = fromColor;
-		param.to = drawColor;
+		param.to = toColor;
 		
 		param.onUpdate = "UpdateUnColored";
 		param.onUpdateTarget = gameObject;
