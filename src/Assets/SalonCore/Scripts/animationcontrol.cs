@@ -33,7 +33,7 @@ public class animationcontrol : MonoBehaviour {
 					animation.Play("twitchleft");
 					foreach(AnimationState state in animation)
 			           {
-					state.normalizedTime = 0.33333333333333337F;
+					state.normalizedTime = 1f / 3f;
 					state.speed = 1;
 					}
 
@@ -42,7 +42,7 @@ public class animationcontrol : MonoBehaviour {
 					animation.Play("twitchright");
 					foreach(AnimationState state in animation)
 			           {
-						state.normalizedTime = 0.33333333333333337F;
+						state.normalizedTime = 1f / 3f;
 						state.speed = 1;
 					}
 
