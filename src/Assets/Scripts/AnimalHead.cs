@@ -247,9 +247,9 @@ public class AnimalHead : MonoBehaviour {
 		facePaintLastValue = val;
 		
 		// We need to add a color to the mask
-		Color lerpedBrightness = Color.Lerp(new Color(0,0,0,0), facePaintMaxBrightness, val);
+		Color lerpedBrightness = Color.Lerp(Color.clear, facePaintMaxBrightness, val);
 		Color lerpedLight = Color.Lerp(Color.white, facePaintMinLight, val);
-		Color lerpedAlpha = Color.Lerp(facePaintMinAlpha, new Color(1, 1, 1, 1), val);
+		Color lerpedAlpha = Color.Lerp(facePaintMinAlpha, Color.white, val);
 		
 		foreach(tk2dSprite sprite in facePaintingFadeSprites) {
 			if(sprite.name != "eyes") {
