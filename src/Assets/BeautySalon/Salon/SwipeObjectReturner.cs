@@ -36,8 +36,6 @@ public class SwipeObjectReturner : DispatchingMonoBehaviour {
 	
 	private void MoveTo(Vector3 moveto, float _speed){
 		
-		Vector3 direction = initialPosition - transform.localPosition;
-		
 		Hashtable args = iTween.Hash(
 			"position", initialPosition,
 			"islocal", true,
