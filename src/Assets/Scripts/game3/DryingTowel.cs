@@ -59,7 +59,7 @@ public class DryingTowel : DispatchingMonoBehaviour
 	void OnTriggerEnter(Collider other)
     {
 	    WaterDrip drip = other.gameObject.transform.parent.GetComponent<WaterDrip>();
-	    if ((bool) drip && isTouched) {
+	    if (drip && isTouched) {
             other.collider.enabled = false;
             DispatchMessage("OnTowelTouchWaterDrip", drip.gameObject);	        
 	    }

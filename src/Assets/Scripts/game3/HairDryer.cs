@@ -40,7 +40,7 @@ public class HairDryer : DispatchingMonoBehaviour {
     {
         Debug.Log("collided with " + other.gameObject.transform.parent);
         WaterDrip drip = other.gameObject.transform.parent.GetComponent<WaterDrip>();
-        if ((bool)drip && isTouched)
+        if (drip && isTouched)
         {
             other.collider.enabled = false;
             DispatchMessage("RemoveWaterDrip", drip.gameObject);
