@@ -70,10 +70,6 @@ public class DryingTowel : DispatchingMonoBehaviour
         dragger.StopDragging();
         wipeSound.audio.Stop();
 
-        Vector3 screenOutmostPosition = Vector3.zero;
-        screenOutmostPosition.x += 2;
-        screenOutmostPosition.y += 2;
-
         iTweenParams param = new iTweenParams();
         param.position = initialPosition;
         param.time = 1f;

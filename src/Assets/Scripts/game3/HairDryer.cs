@@ -51,10 +51,6 @@ public class HairDryer : DispatchingMonoBehaviour {
     {
         dragger.StopDragging();
 
-        Vector3 screenOutmostPosition = Vector3.zero;
-        screenOutmostPosition.x += 2;
-        screenOutmostPosition.y += 2;
-
         iTweenParams param = new iTweenParams();
         param.position = initialPosition;
         param.time = 1f;

@@ -86,9 +86,6 @@ public class ShowerHead : DispatchingMonoBehaviour
         collider.enabled = false;
         waterEmiter.emit = false;
         washSound.audio.Stop();
-        Vector3 mouseTouch = Vector3.zero;
-        mouseTouch.x += 2;
-        mouseTouch.y += 2;
 
         iTweenParams p = new iTweenParams();
         p.position = initialPosition;
