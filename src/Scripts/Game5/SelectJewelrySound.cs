@@ -31,8 +31,8 @@ public class SelectJewelrySound : MonoBehaviour {
 			}
 			else if(Application.platform==RuntimePlatform.IPhonePlayer||Application.platform == RuntimePlatform.Android){
 				Vector2 touchDeltaPosition = Input.touches[0].deltaPosition;
-				float horizontalMove = touchDeltaPosition.y;
-				distance+=Mathf.Abs(horizontalMove);
+				float verticalMove = touchDeltaPosition.y;
+				distance+=Mathf.Abs(verticalMove);
 			}
 		}
 		

@@ -18,12 +18,12 @@ public class Console : DispatchingMonoBehaviour {
 		
 		Debug.Log("Resolution" + Screen.currentResolution + "Width:" + Screen.width + "Height" + Screen.height);
 		
-		Vector3 bottomLeft = UnityObjectHelper.FindObjectByType<step1Lipstick>().transform.FindChild("consoleInPosition").position;
-		bottomLeft = UnityObjectHelper.FindObjectByType<step1Lipstick>().GetComponent<GameStepInfo>().camera.ScreenToWorldPoint(new Vector3(Screen.width-200, Screen.height/2, 0));
-		bottomLeft.z = -1;
+		Vector3 inPosition = UnityObjectHelper.FindObjectByType<step1Lipstick>().transform.FindChild("consoleInPosition").position;
+		inPosition = UnityObjectHelper.FindObjectByType<step1Lipstick>().GetComponent<GameStepInfo>().camera.ScreenToWorldPoint(new Vector3(Screen.width-200, Screen.height/2, 0));
+		inPosition.z = -1;
 		
 		var args = new iTweenParams();
-		args.position = bottomLeft;
+		args.position = inPosition;
 		args.time = 1;
 		args.onComplete = "ConsoleIn";
 		args.onCompleteTarget = gameObject;

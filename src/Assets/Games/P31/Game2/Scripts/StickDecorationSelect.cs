@@ -33,9 +33,9 @@ public class StickDecorationSelect : DispatchingMonoBehaviour {
 		
 		
 		drag = true;
-		Vector3 z = this.transform.localPosition;
-		z.z -= 0.2f;
-		this.transform.localPosition = z;
+		Vector3 position = this.transform.localPosition;
+		position.z -= 0.2f;
+		this.transform.localPosition = position;
 		DispatchMessage("SetDecorations",texs);
 	}
 	

@@ -24,9 +24,9 @@ public class StickTriggerBehaviour : MonoBehaviour {
 			{
 				if(Input.GetMouseButton(0))
 				{
-					Vector2 finalContentOffset = Input.touches[0].deltaPosition;
-					float x = finalContentOffset.x;
-					float y = finalContentOffset.y;
+					Vector2 touchDelta = Input.touches[0].deltaPosition;
+					float x = touchDelta.x;
+					float y = touchDelta.y;
 					float distance = Mathf.Abs(x) + Mathf.Abs(y);
 					if(distance <= 15)
 					{
