@@ -60,11 +60,11 @@ public class Game5Step1 : MonoBehaviour {
 		
 		iTween.MoveTo(pandaHand.gameObject, p.ToHash());
 	}
-	public void SetCheekStatus(string ROrL)
+	public void SetCheekStatus(string cheekName)
 	{
-		if(ROrL =="RightCheek")
+		if(cheekName =="RightCheek")
 			RightCheekStatus = true;
-		if(ROrL == "LeftCheek")
+		if(cheekName == "LeftCheek")
 			LeftCheekStatus = true;
 
 

@@ -77,8 +77,8 @@ public class NailCutter : MonoBehaviour {
 		}
 	}
 
-	public void MoveToPosition(Nail cutNail1){
-		cutNail = cutNail1;
+	public void MoveToPosition(Nail nail){
+		cutNail = nail;
 		iTweenParams param = new iTweenParams();
 			param.position = cutNail.transform.FindChild("cutPosition").position;
 			param.time = 0.2f;

@@ -14,7 +14,7 @@ public class step1Lipstick : MonoBehaviour {
 	private PaintingCutOutCounter counter;
 	
 	private LipStick chosenstick;
-	private colorlip colip;
+	private colorlip chosenColorLip;
 	
 	private colorlip[] colorlips;
 	
@@ -115,7 +115,7 @@ public class step1Lipstick : MonoBehaviour {
 		{
 			if(colorlip.lipColor == lipcolor)
 			{
-				colip = colorlip;
+				chosenColorLip = colorlip;
 				colorlip.setSprite(true);
 			}
 			else
@@ -127,11 +127,11 @@ public class step1Lipstick : MonoBehaviour {
 	
 	void PlaySmileAnimation()
 	{
-		colip.setSprite(false);
-		colip.transform.FindChild("AnimatedSprite").renderer.enabled = true;
+		chosenColorLip.setSprite(false);
+		chosenColorLip.transform.FindChild("AnimatedSprite").renderer.enabled = true;
 		
 		// animation smile
-		colip.Smile();
+		chosenColorLip.Smile();
 		
 		UnityObjectHelper.FindObjectByType<AnimalLips>().PlaySatisfiedSounds();
 		
