@@ -55,12 +55,12 @@ public class Minigame6Step1 : MonoBehaviour {
 		Vector3 targetPosition = confetti.position;
 		targetPosition.y -= 0.5f;
 		
-		iTweenParams como = new iTweenParams();
-		como.time = 1.1f;
-		como.easeType = iTween.EaseType.easeOutQuad;
-		como.position = targetPosition;
+		iTweenParams moveParams = new iTweenParams();
+		moveParams.time = 1.1f;
+		moveParams.easeType = iTween.EaseType.easeOutQuad;
+		moveParams.position = targetPosition;
 		
-		iTween.MoveFrom(confetti.gameObject, como.ToHash());
+		iTween.MoveFrom(confetti.gameObject, moveParams.ToHash());
 	}
 
 	void OnJewelCountChanged(int count) {
@@ -115,13 +115,13 @@ public class Minigame6Step1 : MonoBehaviour {
 		Vector3 targetPosition = accessories.transform.position;
 		targetPosition.y -= 0.5f;
 		
-		iTweenParams como = new iTweenParams();
-		como.position = targetPosition;
-		como.easeType = iTween.EaseType.easeOutQuad;
-		como.onComplete = "AccessoriesTweenComplited";
-		como.onCompleteTarget = gameObject;
+		iTweenParams moveParams = new iTweenParams();
+		moveParams.position = targetPosition;
+		moveParams.easeType = iTween.EaseType.easeOutQuad;
+		moveParams.onComplete = "AccessoriesTweenComplited";
+		moveParams.onCompleteTarget = gameObject;
 		
-		iTween.MoveFrom(accessories, como.ToHash());
+		iTween.MoveFrom(accessories, moveParams.ToHash());
 	}
 	
 	void AccessoriesTweenComplited() {

@@ -80,15 +80,15 @@ public class Neckless : DispatchingMonoBehaviour {
 
 		Vector3 tweenTarget = tweenToPos;
 		
-		iTweenParams como = new iTweenParams();
-		como.position = tweenTarget;
-		como.time = 0.9f;
-		como.isLocal = true;
-		como.easeType = iTween.EaseType.easeInOutQuad;
-		como.onCompleteTarget = gameObject;
-		como.onComplete = "TweenToComplete";
+		iTweenParams moveParams = new iTweenParams();
+		moveParams.position = tweenTarget;
+		moveParams.time = 0.9f;
+		moveParams.isLocal = true;
+		moveParams.easeType = iTween.EaseType.easeInOutQuad;
+		moveParams.onCompleteTarget = gameObject;
+		moveParams.onComplete = "TweenToComplete";
 		
-		iTween.MoveTo(gameObject, como.ToHash());
+		iTween.MoveTo(gameObject, moveParams.ToHash());
 	}
 
 	public void ScaleToNormal() {
@@ -97,12 +97,12 @@ public class Neckless : DispatchingMonoBehaviour {
 			placeSound.Play();
 		}
 
-		iTweenParams como = new iTweenParams();
-		como.scale = Vector3.one;
-		como.time = 0.9f;
-		como.easeType = iTween.EaseType.easeInQuint;
+		iTweenParams scaleParams = new iTweenParams();
+		scaleParams.scale = Vector3.one;
+		scaleParams.time = 0.9f;
+		scaleParams.easeType = iTween.EaseType.easeInQuint;
 		
-		iTween.ScaleTo(gameObject, como.ToHash());
+		iTween.ScaleTo(gameObject, scaleParams.ToHash());
 	}
 
 	private void TweenToComplete() {

@@ -78,14 +78,14 @@ public class Cucumber : DispatchingMonoBehaviour {
 		pos.z = tweenTarget.z;
 		transform.position = pos;
 		
-		iTweenParams como = new iTweenParams();
-		como.position = tweenTarget;
-		como.time = 0.5f;
-		como.easeType = iTween.EaseType.easeOutCubic;
-		como.onCompleteTarget = gameObject;
-		como.onComplete = "TweenToCompeleted";
+		iTweenParams moveParams = new iTweenParams();
+		moveParams.position = tweenTarget;
+		moveParams.time = 0.5f;
+		moveParams.easeType = iTween.EaseType.easeOutCubic;
+		moveParams.onCompleteTarget = gameObject;
+		moveParams.onComplete = "TweenToCompeleted";
 		
-		iTween.MoveTo(gameObject, como.ToHash());
+		iTween.MoveTo(gameObject, moveParams.ToHash());
 	}
 
 	public void PlayShrinkenAnimation(Vector3 newscale) {
@@ -93,12 +93,12 @@ public class Cucumber : DispatchingMonoBehaviour {
 			placeSound.Play();
 		}
 
-		iTweenParams como = new iTweenParams();
-		como.scale = newscale;
-		como.time = 0.5f;
-		como.easeType = iTween.EaseType.easeOutCubic;
+		iTweenParams scaleParams = new iTweenParams();
+		scaleParams.scale = newscale;
+		scaleParams.time = 0.5f;
+		scaleParams.easeType = iTween.EaseType.easeOutCubic;
 		
-		iTween.ScaleTo(gameObject, como.ToHash());
+		iTween.ScaleTo(gameObject, scaleParams.ToHash());
 	}
 
 	private void TweenToCompeleted() {
