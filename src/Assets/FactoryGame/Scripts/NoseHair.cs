@@ -12,7 +12,7 @@ public class NoseHair : MonoBehaviour {
 	bool playdrag;
 	bool playdragout;
 	bool playsmile;
-	tk2dAnimatedSprite mouseanimation;
+	tk2dAnimatedSprite noseSprite;
 	bool dragout;
 	animationcontrol animc;
 
@@ -34,7 +34,7 @@ public class NoseHair : MonoBehaviour {
 		playdragout = false;
 		playsmile = false;
 		dragout = false;
-		mouseanimation = UnityObjectHelper.FindObjectByType<AnimalNose>().GetComponentInChildren<tk2dAnimatedSprite>();
+		noseSprite = UnityObjectHelper.FindObjectByType<AnimalNose>().GetComponentInChildren<tk2dAnimatedSprite>();
 		animc = UnityObjectHelper.FindObjectByType<animationcontrol>();
 
 
@@ -85,7 +85,7 @@ public class NoseHair : MonoBehaviour {
 
 	void OnDrag() {
 		if (!playdrag) {
-			if(mouseanimation != null) mouseanimation.Play ("drag");
+			if(noseSprite != null) noseSprite.Play ("drag");
 			playdrag = true;
 		}
 			
@@ -113,7 +113,7 @@ public class NoseHair : MonoBehaviour {
 					canPlayDragOutSound = false;
 					UnityObjectHelper.FindObjectByType<AnimalNose>().PlayGetHurtSounds();
 				}
-				if(mouseanimation != null) mouseanimation.Play ("dragout");
+				if(noseSprite != null) noseSprite.Play ("dragout");
 		}
 		}
 	}
@@ -122,7 +122,7 @@ public class NoseHair : MonoBehaviour {
 		animc.setDrag (false);
 		if(!dragout) {
 			playdrag = false;
-			if(mouseanimation != null) mouseanimation.Play("dragendnotout");
+			if(noseSprite != null) noseSprite.Play("dragendnotout");
 		}
 		else{
 			rigidbody.useGravity = true;
