@@ -90,9 +90,9 @@ public class Minigame6Step2 : MonoBehaviour {
 		head = AnimalHead.LoadHead(BeautySalon.GetLastChosenAnimalType());
 		head.AlignToPosition(transform.Find("animalPosition").position, true);
 
-		JewelryObjects jelryObj = head.PrepareForJewelry();
-		animalJewelPlaceholders = jelryObj.jewelcolliders;
-		animalsNecklace = jelryObj.necklace;
+		JewelryObjects jewelryObjects = head.PrepareForJewelry();
+		animalJewelPlaceholders = jewelryObjects.jewelcolliders;
+		animalsNecklace = jewelryObjects.necklace;
 		necklaceInitialPosition = animalsNecklace.transform.localPosition;
 		necklaceInitialParent = animalsNecklace.transform.parent;
 
