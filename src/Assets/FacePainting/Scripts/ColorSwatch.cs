@@ -92,8 +92,8 @@ public class ColorSwatch : DispatchingMonoBehaviour {
 	void Update () {
 		var head = AnimalHead.GetCurrentHead();
 		if (head != null) {
-			var pos = head.GetFacePaintingObjects();
-			painting = pos.mask.GetComponent<Painting>();
+			var facePaintingObjects = head.GetFacePaintingObjects();
+			painting = facePaintingObjects.mask.GetComponent<Painting>();
 		} else {
 			return;
 		}
