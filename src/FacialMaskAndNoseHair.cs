@@ -131,12 +131,12 @@ public class Minigame7Step2 : MonoBehaviour {
             return false;
         }
 
-        foreach (Collider touchCollider in collidingTouchColliders) {
-            if (touchCollider == null) {
+        foreach (Collider collidingCollider in collidingTouchColliders) {
+            if (collidingCollider == null) {
                 continue;
             }
 
-            if (touchCollider.gameObject.layer == PasteLayer) {
+            if (collidingCollider.gameObject.layer == PasteLayer) {
                 return true;
             }
         }
