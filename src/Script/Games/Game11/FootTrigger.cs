@@ -51,18 +51,18 @@ public class FootTrigger : DispatchingMonoBehaviour {
 		if(!disabled && touchFileNails && Input.GetMouseButton(0)) {
 			newMovePos = Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
 			
-			float alpha = Mathf.Abs(Vector3.Distance(newMovePos, movePos));
+			float movedDistance = Mathf.Abs(Vector3.Distance(newMovePos, movePos));
 			
 			movePos = newMovePos;
 			
-			if(alpha <= 0.01f) {
+			if(movedDistance <= 0.01f) {
 				DisableEmitter();
 				return;
 					
 			} else {
 				PlayEmitter();
 				
-				float addAlpha = alpha * speed * Time.deltaTime;
+				float addAlpha = movedDistance * speed * Time.deltaTime;
 				ChangeSpriteAlpha (addAlpha);
 			}
 		}
