@@ -135,7 +135,7 @@ public class JeweleryItem : MonoBehaviour
 
 
 
-    private void TweenTo(Vector3 tweenToPosition, iTween.EaseType easyType)
+    private void TweenTo(Vector3 tweenToPosition, iTween.EaseType easeType)
     {
         collider.enabled = false;
         Vector3 point = tweenToPosition;
@@ -145,7 +145,7 @@ public class JeweleryItem : MonoBehaviour
         iTweenParams tween = new iTweenParams();
         tween.position = tweenToPosition;
         tween.time = 0.06f;
-        tween.easeType = easyType;
+        tween.easeType = easeType;
         tween.onComplete = "TweenToCompleted";
         tween.onCompleteTarget = gameObject;
 
