@@ -8,7 +8,7 @@ public class Game11OkButton : DispatchingMonoBehaviour {
 		Stick,
 		End
 	}
-	static GameState gameState = 0;
+	static GameState gameState = GameState.Polish;
 	
 	NextButton nxButton;
 
