@@ -277,7 +277,7 @@ public class FacePaintingStep1 : MonoBehaviour {
 			
 			console.Show();
 			sideConsole.Show();
-			head.FacePaintGoLight(1f);
+			head.FacePaintGoLight(LightSwitchDuration);
 			isDark = false;
 			
 			p.to = 1.0f;
@@ -303,7 +303,7 @@ public class FacePaintingStep1 : MonoBehaviour {
 			
 			console.Hide();
 			sideConsole.Hide();
-			head.FacePaintGoDark(1f);
+			head.FacePaintGoDark(LightSwitchDuration);
 			isDark = true;
 			
 			p.to = 0.4f;
