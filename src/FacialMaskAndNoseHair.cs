@@ -121,8 +121,7 @@ public class Minigame7Step2 : MonoBehaviour {
     }
 
     private Vector3 GetTouchPosition() {
-        Vector3 touchPosition = Camera.mainCamera.ScreenToWorldPoint (Input.mousePosition);
-        return touchPosition;
+        return Camera.mainCamera.ScreenToWorldPoint (Input.mousePosition);
     }
 
     private bool TouchCollidingToAnyPaste() {

@@ -66,8 +66,7 @@ public class ColorSwatch : DispatchingMonoBehaviour {
 		state = State.MovingOut;
 		painting.stamp = stamp;
 		var touchPoint = Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
-		var localTouchPoint = transform.InverseTransformPoint(touchPoint);
-		localOffset = localTouchPoint;
+		localOffset = transform.InverseTransformPoint(touchPoint);
 		DispatchMessage("OnColorSwatchPickup", isEraser);
 	}
 	

@@ -94,8 +94,7 @@ public class NoseHair : MonoBehaviour {
 			delta.x = 0;
 			delta.y = Mathf.Min (0, delta.y);
 			delta.y /= Time.deltaTime;
-			var y = Mathf.Max (delta.y, -MaxDragDistance);
-			delta.y = y * Time.deltaTime;
+			delta.y = Mathf.Max (delta.y, -MaxDragDistance) * Time.deltaTime;
 
 			transform.localPosition = lastPosition + delta;
 			lastPosition = lastPosition + delta;

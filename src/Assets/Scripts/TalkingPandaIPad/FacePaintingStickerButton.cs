@@ -70,8 +70,7 @@ public class FacePaintingStickerButton : DispatchingMonoBehaviour {
 	}
 	
 	void OnDragEnd() {
-		Vector3 screenPos = transform.position;
-		PlaceStickerAt(screenPos);
+		PlaceStickerAt(transform.position);
 
 		transform.localScale = Vector3.one;
 		transform.localPosition = origLocalPosition;

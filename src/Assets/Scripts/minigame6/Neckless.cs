@@ -78,10 +78,8 @@ public class Neckless : DispatchingMonoBehaviour {
 
 	public void MoveTo(Vector3 tweenToPos) {
 
-		Vector3 tweenTarget = tweenToPos;
-		
 		iTweenParams moveParams = new iTweenParams();
-		moveParams.position = tweenTarget;
+		moveParams.position = tweenToPos;
 		moveParams.time = 0.9f;
 		moveParams.isLocal = true;
 		moveParams.easeType = iTween.EaseType.easeInOutQuad;
