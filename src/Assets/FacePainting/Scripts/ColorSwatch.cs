@@ -129,8 +129,7 @@ public class ColorSwatch : DispatchingMonoBehaviour {
 			DoPaintAt(paintPointInSwatch);
 			break;
 		case State.PoppedOut:
-			var touchWorldPoint = paintPointInSwatch;
-			touchWorldPoint = Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
+			var touchWorldPoint = Camera.mainCamera.ScreenToWorldPoint(Input.mousePosition);
 			if (Input.GetMouseButtonDown(0)) {
 				painting.MoveTo(touchWorldPoint);
 			} else if (Input.GetMouseButton(0)) {

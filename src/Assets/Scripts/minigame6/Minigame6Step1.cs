@@ -105,8 +105,7 @@ public class Minigame6Step1 : MonoBehaviour {
 		instance.transform.parent = jewelPos.transform;
 		tk2dSprite sprite = instance.GetComponentInChildren<tk2dSprite>();
 		
-		string spriteToChange = string.Empty;
-		spriteToChange = "Bead-" + jewelPos.index.ToString();
+		string spriteToChange = "Bead-" + jewelPos.index.ToString();
 
 		sprite.spriteId = sprite.GetSpriteIdByName(spriteToChange);
 	}
