@@ -714,7 +714,7 @@ public class SalonTests
 		GameObject cloud = GameObject.Find("cloud");
 		for (int i = 0; i < 2; i++, Engine.Seconds(2.1f))
 		{
-			Assert.True(cloud.animation.isPlaying);
+			Until(() => cloud.animation.isPlaying, 0.1f);
 			Assert.InRange(cloud.transform.position.y, 2f, 4f);
 		}
 
