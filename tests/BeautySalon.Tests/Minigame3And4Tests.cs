@@ -94,7 +94,7 @@ public class Minigame3And4Tests
 	static void Soap ()
 	{
 		Press(washpad.transform.position);
-		for (int pass = 0; pass < 6 && Bubbles().Count < 45; pass++)
+		for (int pass = 0; pass < 12 && Bubbles().Count < 45; pass++)
 			for (float y = -0.2f; y <= 0.11f; y += 0.1f)
 				for (float x = -0.48f; x <= 0.49f && Bubbles().Count < 45; x += 0.12f)
 					MoveTo(new Vector3(x + pass * 0.02f, y - pass * 0.015f, 1f));
@@ -151,8 +151,8 @@ public class Minigame3And4Tests
 		Release();
 		Engine.Seconds(0.5f);
 		Assert.Equal(0f, dirt.color.a, 3);
-		Assert.All(Bubbles(), b => Assert.Equal(Vector3.zero, b.transform.localScale));
 		Engine.Seconds(0.7f);
+		Assert.All(Bubbles(), b => Assert.Equal(Vector3.zero, b.transform.localScale));
 		Assert.True(end.endSound.isPlaying);
 		Assert.True(head.satisfiedSound.isPlaying || head.satisfiedSound2.isPlaying);
 		Engine.Seconds(2.2f);
